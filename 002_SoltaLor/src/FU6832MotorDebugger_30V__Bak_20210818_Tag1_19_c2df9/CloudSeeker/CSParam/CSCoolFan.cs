@@ -1,0 +1,13 @@
+namespace RenvaZo
+{
+    public class CSCoolFan : CSCommonParam
+    {
+        public CSCoolFan()
+        {
+
+        }
+
+        /**Magic参数**/
+        public ushort MotorBaseSpd;
+    }
+}
