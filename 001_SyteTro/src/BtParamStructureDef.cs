@@ -306,6 +306,14 @@ namespace Prod_SyteTro
 			public ushort wPhaseLossRecoverTime;
 		}
 
+		public struct S_MotorReturnOilParamCfg
+		{
+		}
+
+		public struct S_MotorFluxWeakeningParamCfg
+		{
+		}
+
 		public struct S_MotorRegStatusCfg
 		{
 			public ushort wActualPower;

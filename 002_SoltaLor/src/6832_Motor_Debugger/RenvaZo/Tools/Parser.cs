@@ -3,7 +3,6 @@ using System.Windows;
 using System.Xml;
 using System.IO;
 using CustomControlLibrary;
-using FTPSTool;
 
 namespace RenvaZo
 {

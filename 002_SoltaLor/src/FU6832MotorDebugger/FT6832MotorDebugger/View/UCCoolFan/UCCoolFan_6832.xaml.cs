@@ -4,18 +4,12 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using CSRDebugger;
 using Microsoft.Win32;
 using System.Data;
 using System.IO.Ports;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using TestTool_FT68xxMCU;
-using TestTool_FT68xxMCU.Controller;
-using RenvaZo.View.Instrument;
-using Utillity;
 using CustomControlLibrary;
-using RenvaZo.Domain;
 
 namespace RenvaZo
 {

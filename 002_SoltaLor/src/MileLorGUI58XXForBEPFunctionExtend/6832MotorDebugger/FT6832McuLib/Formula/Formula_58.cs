@@ -2,10 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Media;
 using System.Windows;
-using FTIDE.Code;
-using RenvaZo.ProtocolData;
 using RenvaZo;
-using FT6832CommunicationLib;
 
 namespace RenvaZo
 {
