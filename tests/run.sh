@@ -2,7 +2,7 @@
 # Builds both programs and the tests, then runs the tests under Mono with the xunit console runner.
 set -uo pipefail
 cd "$(dirname "$0")/.."
-dotnet build tests/Tests.csproj -nologo -v q || exit 1
+dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly || exit 1
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/net48/Tests.dll | tee tests/bin/result.txt
 rc=${PIPESTATUS[0]}
