@@ -931,6 +931,7 @@ namespace RenvaZo
                 item.Align_AlignTime = (ushort)ReadXMLIntValue(toolDoc, tempStr + "/Align_AlignTime");
                 item.Align_AlignAngle = (short)ReadXMLIntValue(toolDoc, tempStr + "/Align_AlignAngle");
                 item.Align_AlignDQValue = ReadXMLDoubleValue(toolDoc, tempStr + "/Align_AlignDQValue");
+                item.Align_AlignDQMaxValue = ReadXMLDoubleValue(toolDoc, tempStr + "/Align_AlignDQMaxValue");
                 item.CurLimit_Threshold = ReadXMLDoubleValue(toolDoc, tempStr + "/CurLimit_Threshold");
                 item.WattLimit_DecValue = (byte)ReadXMLIntValue(toolDoc, tempStr + "/WattLimit_DecValue");
                 item.WattLimit_Threshold = (ushort)ReadXMLIntValue(toolDoc, tempStr + "/WattLimit_Threshold");
@@ -1754,6 +1755,7 @@ namespace RenvaZo
                 WriteXMLElementValue(doc, SecondNode, "Align_AlignTime", item.Align_AlignTime);
                 WriteXMLElementValue(doc, SecondNode, "Align_AlignAngle", item.Align_AlignAngle);
                 WriteXMLElementValue(doc, SecondNode, "Align_AlignDQValue", item.Align_AlignDQValue);
+                WriteXMLElementValue(doc, SecondNode, "Align_AlignDQMaxValue", item.Align_AlignDQMaxValue);
                 WriteXMLElementValue(doc, SecondNode, "CurLimit_Threshold", item.CurLimit_Threshold);
                 WriteXMLElementValue(doc, SecondNode, "WattLimit_DecValue", item.WattLimit_DecValue);
                 WriteXMLElementValue(doc, SecondNode, "WattLimit_Threshold", item.WattLimit_Threshold);
