@@ -1213,6 +1213,11 @@ namespace RenvaZo
             tabItem.Content = m_ucDisplay;
             tabCtrl1.Items.Add(tabItem);
 
+            tabItem = new TabItem();
+            tabItem.Header = "Download";
+            tabItem.Content = m_ucDownload;
+            tabCtrl1.Items.Add(tabItem);
+
             m_byMotorType = 0x02;
             string strFile = @"BingXiangYaSuoJiCode.bin";
             m_strSourceBinFile = Environment.CurrentDirectory + "\\UserCode\\" + strFile;
@@ -1265,6 +1270,12 @@ namespace RenvaZo
         /// <param name="e"></param>
         private void tvi_CoolFan_Selected(object sender, RoutedEventArgs e)
         {
+            if ((string)cmb_ChipType.SelectedValue == (string)TryFindResource("ChipType6832"))
+            {
+                CoolFan6832_SelectedDoWork();
+                return;
+            }
+
             ShowCoolFan58();
 
             m_byMotorType = 0x0B;
@@ -1323,7 +1334,7 @@ namespace RenvaZo
 
         private void tvi_CoolFan_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            ShowCoolFan58();
+            tvi_CoolFan_Selected(sender, e);
         }
 
         private void ShowCoolFan58()
@@ -1398,7 +1409,7 @@ namespace RenvaZo
                 }
             }
 
-            Title = ss + Title.Substring(Title.IndexOf("Motor"));
+            Title = ss + " " + Title.Substring(Title.IndexOf("Motor"));
         }
 
         private void btn_Download_Click(object sender, RoutedEventArgs e)

@@ -120,7 +120,7 @@ namespace RenvaZo
         {
             ellipse_Verify.Fill = Brushes.Gray;
 
-            mainWindow.UpdateSourceBinFile(textBox_CodeFile.Text);
+            mainWindow.UpdateWriteSrcBinFile(textBox_CodeFile.Text);
             mainWindow.Download();
 
             m_dTimer.Start();
@@ -139,7 +139,7 @@ namespace RenvaZo
             int.TryParse(this.textBox_PassedCnt.Text, out PassedCnt);
             int.TryParse(this.textBox_FailedCnt.Text, out FailedCnt);
 
-            int devStatus = mainWindow.GetDownloadStatus(m_SrcCrcValue);
+            int devStatus = mainWindow.GetDownloadStatus();
 
             TotalCnt++;
 
