@@ -1,0 +1,8 @@
+namespace RenvaZo
+{
+    public enum EnumMotorTypes
+    {
+        Cool_Fan = 1,
+        Fridge = 2
+    }
+}
