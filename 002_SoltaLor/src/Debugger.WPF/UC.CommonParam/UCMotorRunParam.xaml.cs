@@ -82,17 +82,17 @@ namespace RenvaZo
         {
             Param.OutLoopMode = 1;
             Param.Iqref = 1.0;
-            Param.IQRefInc = 5.0;
-            Param.IQRefDec = 5.0;
-            Param.OutLoopTgtVal = 1000.0;
+            Param.IQRefInc = 5;
+            Param.IQRefDec = 5;
+            Param.OutLoopTgtVal = 1000;
             Param.DQRunKp = 1.0;
             Param.DQRunKi = 0.01;
             Param.DOutMax = 0.6;
             Param.DOutMin = -0.6;
             Param.QOutMax = 0.99;
             Param.QOutMin = 0.0;
-            Param.Pi2MinSpeed = 2000.0;
-            Param.Pi3MinSpeed = 4000.0;
+            Param.Pi2MinSpeed = 2000;
+            Param.Pi3MinSpeed = 4000;
             Param.SpdLoopRunKp1 = 1.5;
             Param.SpdLoopRunKi1 = 0.01;
             Param.SpdLoopRunKp2 = 1.5;
