@@ -739,7 +739,7 @@ namespace Prod_SyteTro
             byte[] byData2B = new byte[2];
             Int16 wData = 0;
             UInt16 wAddr;
-            wData = m_ucSetting1.CalcDOUTMAXValue();
+            wData = m_ucSetting1.CalcQOUTMINValue();
             byData2B[0] = (byte)(wData >> 8 & 0xFF);
             byData2B[1] = (byte)(wData & 0xFF);
             if ((this.m_sParamCfg.m_sMotorParamCfg.byChipType == 1) || (this.m_sParamCfg.m_sMotorParamCfg.byChipType == 3))

@@ -694,7 +694,7 @@ namespace Prod_SyteTro
             strTemp = m_sParamCfg.m_sRDSetVersionCfg.strVersion;
             i = 62;
             bytmp = System.Text.Encoding.Default.GetBytes(strTemp);
-            for (j = 0; j < bytmp.Length; j++)
+            for (j = 0; j < bytmp.Length; i++, j++)
             {
                 byBuf128B[i] = bytmp[j];
             }

@@ -250,7 +250,7 @@ namespace Prod_SyteTro
             if (recQueue.Count > 0)
             {
                 byte[] rece = (byte[])recQueue.Dequeue();
-                byte[] temp = new byte[rece.Length];
+                byte[] temp = (byte[])rece.Clone();
 
                 if (!(rece.Length > 0)) return;
 

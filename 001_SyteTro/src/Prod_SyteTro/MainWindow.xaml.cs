@@ -420,7 +420,7 @@ namespace Prod_SyteTro
             }
             else
             {
-                m_ucEBike.m_sParamCfg = m_sParamCfg;
+                m_ucEBike2.m_sParamCfg = m_sParamCfg;
             }
             if (m_ucEBike3 == null)
             {
@@ -534,7 +534,7 @@ namespace Prod_SyteTro
             }
             else
             {
-                m_ucEBike.m_sParamCfg = m_sParamCfg;
+                m_ucEBike2.m_sParamCfg = m_sParamCfg;
             }
             tem = m_ucEBike2.Parent;
             if (tem != null)

@@ -83,7 +83,7 @@ namespace Prod_SyteTro
                 m_sParamCfg.m_sMotorProtectCfg.dStallCurrentValue = ReadXMLDoubleValue((XmlElement)xDoc.SelectSingleNode("/UserConfig/StallCurrentVal"));
                 m_sParamCfg.m_sMotorProtectCfg.wStallRecoverTime = ReadXMLWordValue((XmlElement)xDoc.SelectSingleNode("/UserConfig/StallRecoverTime"));
                 m_sParamCfg.m_sMotorProtectCfg.wPhaseLossProtectEn = ReadXMLWordValue((XmlElement)xDoc.SelectSingleNode("/UserConfig/PhaseLossEn"));
-                m_sParamCfg.m_sMotorProtectCfg.dPhaseLossCurrentValue = ReadXMLWordValue((XmlElement)xDoc.SelectSingleNode("/UserConfig/PhaseLossCurrentVal"));
+                m_sParamCfg.m_sMotorProtectCfg.dPhaseLossCurrentValue = ReadXMLDoubleValue((XmlElement)xDoc.SelectSingleNode("/UserConfig/PhaseLossCurrentVal"));
                 m_sParamCfg.m_sMotorProtectCfg.wPhaseLossRecoverTime = ReadXMLWordValue((XmlElement)xDoc.SelectSingleNode("/UserConfig/PhaseLossRecoverTime"));
                 m_sParamCfg.m_sPwmSpeedModeCfg.wSpeedModeEn = ReadXMLWordValue((XmlElement)xDoc.SelectSingleNode("/UserConfig/PwmSpeedModeEn"));
                 m_sParamCfg.m_sPwmSpeedModeCfg.dOnOffPwmDuty = ReadXMLDoubleValue((XmlElement)xDoc.SelectSingleNode("/UserConfig/OnOffPwmDuty"));

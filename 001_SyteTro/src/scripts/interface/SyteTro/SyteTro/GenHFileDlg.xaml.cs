@@ -555,7 +555,7 @@ namespace Prod_SyteTro
                 WriteStr = string.Format("#define \tSKP0\t                    _Q12({0:F2})          // 初始KP\r\n", float_tmp);
                 HWstr += WriteStr;
 
-                float_tmp = m_sParamCfg.m_sMotorRunCfg.dSpeedLoopKp;
+                float_tmp = m_sParamCfg.m_sMotorRunCfg.dSpeedLoopKi;
                 WriteStr = string.Format("#define \tSKI0\t                    _Q12({0:F3})          // 初始KI\r\n", float_tmp);
                 HWstr += WriteStr;
                 HWstr += "\r\n";
