@@ -198,15 +198,15 @@ namespace RenvaZo
                 m_csCoolFanParam.TailWind_SPD_BW = 150;
             }
             m_csCoolFanParam.MotorDiameter = tempIndex;
-            if (null != er)
-                er();
+            if (null != m_UpdateBinFileHandler)
+                m_UpdateBinFileHandler();
         }
 
         private void cmb_HW_AMPGAIN_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             m_csCoolFanParam.HW_AmpGain = (byte)cmb_HW_AMPGAIN.SelectedIndex;
-            if (null != er)
-                er();
+            if (null != m_UpdateBinFileHandler)
+                m_UpdateBinFileHandler();
         }
 
         private void cmb_HW_RV_MODE_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -462,6 +462,11 @@ namespace RenvaZo
             UpdateSpeedCurve();
         }
 
+        private enum MotorFault
+        {
+            NO_FAULT, HOCP, SOCP, LVP, OVP, STALL1, STALL2, STALL3, STALL4
+        }
+
         /// <summary>
         /// 判断故障 进入故障模式
         /// </summary>
@@ -925,6 +930,7 @@ namespace RenvaZo
                 string caption = fileName.Substring(index + 1, fileName.Length - 1 - index - 4);
 
                 System.Windows.MessageBox.Show("File is not exist!", caption, MessageBoxButton.OK, MessageBoxImage.Hand);
+                ret = 1;
             }
 
             return ret;
@@ -934,9 +940,9 @@ namespace RenvaZo
         {
             GetcmbHWRSHUNTValue();
 
-            if (er != null)
+            if (m_UpdateBinFileHandler != null)
             {
-                er();
+                m_UpdateBinFileHandler();
             }
         }
 
