@@ -685,7 +685,138 @@ namespace RenvaZo
             UInt16 val16;
             float valf;
             Formula_58 COOLDEBUG_FUNCTION = new Formula_58();
+            Func<int, UInt16> word = i => (UInt16)((bottomData[i] << 8) | bottomData[i + 1]);
 
+            // 块中没有的参数（分流电阻、电机直径/BaseSpeed、点数）沿用当前值，其余按CalcParams反算
+            CSParamCoolFan_6832 p = m_csCoolFanParam;
+            double PAI = 3.1415926;
+            double SpeedBase = p.BaseSpeed;
+            double RSHUNT = p.HardwareParam_HW_RSHUNT;
+
+            val8 = bottomData[258];
+            double amp = val8;
+            p.HW_AmpGain = (byte)Array.IndexOf(new byte[] { 2, 4, 8, 16 }, val8);
+            p.HW_RVMode = bottomData[259];
+            p.DriverSignal_PwmFrequency = (byte)Math.Round(48000.0 / word(285));
+            double PWMCyclePeriod = 1E-3 / p.DriverSignal_PwmFrequency;
+            p.DriverSignal_PwmDeadTime = Math.Round(bottomData[256] / 24.0, 1);
+            p.DriverSignal_PwmWindTime = Math.Round(bottomData[257] * 16.0 / (65535 / (1000 / p.DriverSignal_PwmFrequency)), 1);
+            p.HardwareParam_RV2 = 1.0;
+            p.HardwareParam_RV1 = Math.Round(6.5 / COOLDEBUG_FUNCTION.ReverseQ15(word(451)) / 5 - 1, 1);
+            double SP_InitVoltage_Proportion = 5 * (p.HardwareParam_RV1 + p.HardwareParam_RV2) / p.HardwareParam_RV2;
+            double VDD = SP_InitVoltage_Proportion / 1.732;
+            double CurQ = RSHUNT * amp / 5;    // 电流 -> Q15
+
+            p.MotorDirection = bottomData[260];
+            p.StartParam_MotorOpenAccCnt = bottomData[263];
+            p.StartParam_MotorOmegaRampAcc = bottomData[264];
+            p.SpeedRunSet_SpeedRefreshTime = bottomData[265];
+            p.SpeedMode = bottomData[266];
+            p.PWMInvertEnable = bottomData[267];
+            p.MotorShutDownEnable = bottomData[268];
+            p.RotateSignalType = bottomData[269];
+            p.CurrLimitEnable = bottomData[270];
+            p.CurrLimitSource = (byte)Array.IndexOf(new byte[] { 1, 3, 13 }, bottomData[271]);
+            p.WattLimitEnable = bottomData[272];
+            p.WattLimit_DecValue = bottomData[273];
+            p.MotorBrakeMode = bottomData[276];
+            p.OverModulationEnable = bottomData[277];
+            p.VoltProcEnable = bottomData[278];
+            p.StallProcEnable = bottomData[279];
+            p.StallRetryStartEnable = bottomData[280];
+            p.SpeedRunSet_SMOOffsetDegree = (sbyte)Math.Round((short)word(281) * 180.0 / 32767);
+            p.Align_AlignAngle = (short)Math.Round((short)word(283) * 180.0 / 32767);
+
+            // 极对数：由堵转检测常数 4.607859375E10 / PolePairs / SpeedBase 反算
+            long stallK = ((long)bottomData[489] << 24) | ((long)bottomData[490] << 16) | ((long)bottomData[491] << 8) | bottomData[492];
+            p.MotorParam_PolePairs = (byte)Math.Round(4.607859375E10 / stallK / SpeedBase);
+            double SpeedHz = SpeedBase * p.MotorParam_PolePairs / 60;
+
+            // RS、LD、Ke：由 289~294 三个系数反算
+            double a = COOLDEBUG_FUNCTION.ReverseQ15(word(289));                 // LD / (RS*T + LD)
+            double b = COOLDEBUG_FUNCTION.ReverseQn(word(291), 13);              // T / (RS*T + LD) * VDD / PreAMP
+            double c = COOLDEBUG_FUNCTION.ReverseQ15(word(293));                 // T / (RS*T + LD) * Keq / PreAMP
+            double D = PWMCyclePeriod * VDD * CurQ / b;                          // RS*T + LD
+            p.MotorParam_LD = Math.Round(a * D, 7);
+            p.MotorParam_RS = Math.Round((D - a * D) / PWMCyclePeriod, 2);
+            p.MotorParam_Ke = Math.Round(c / b * VDD * 1000 / SpeedBase, 4);
+
+            p.Protection_DACOverCurValue = Math.Round((word(287) - 127) / 255.0 / CurQ, 2);
+            p.StartParam_StartDelayTime = word(299);
+            p.Align_AlignTime = word(301);
+            p.Align_AlignDQValue = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(303)) * 100, 1);
+            p.Align_AlignDQMaxValue = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(305)) * 100, 1);
+            p.StartParam_MotorOpenAcc = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(307)) * SpeedBase);
+            p.StartParam_MotorOmegaAccMin = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(309)) * SpeedBase);
+            p.StartParam_MotorOmegaAccEnd = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(311)) * SpeedBase);
+            p.StartParam_IQStartCur = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(313)) / CurQ, 2);
+            p.StartParam_IQRunCur = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(315)) / CurQ, 2);
+            p.SpeedKP = Math.Round(COOLDEBUG_FUNCTION.ReverseQn(word(317), 12), 3);
+            p.SpeedKI = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(319)), 3);
+            p.SpeedRunSet_SOUTMIN = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(321)) / CurQ, 2);
+            p.SpeedRunSet_SOUTMAX = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(323)) / CurQ, 2);
+            p.SpeedControl_NoneModeSpeed = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(325)) * SpeedBase);
+            p.SpeedControl_PwmDutyTurnOFF = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(327)), 3);
+            p.SpeedControl_PwmDutyTurnON = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(329)), 3);
+            p.SpeedControl_MotorMinSpeed = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(335)) * SpeedBase);
+            p.SpeedControl_MotorMaxSpeed = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(337)) * SpeedBase);
+            p.StartParam_MotorSpeedSmominRPM = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(339)) * SpeedBase / (4 * PAI * SpeedHz * PWMCyclePeriod));
+            p.TailWind_TailWindStartSpeed = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(341)) * SpeedBase);
+            p.TailWind_WindHighSpeedThreshold = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(343)) * SpeedBase);
+            p.TailWind_TailWindAlignTime = word(345);
+            p.TailWind_TailWindDQKP = Math.Round(COOLDEBUG_FUNCTION.ReverseQn(word(347), 12), 3);
+            p.TailWind_TailWindDQKI = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(349)), 3);
+            p.TailWind_TailWindSpeedKp = Math.Round(COOLDEBUG_FUNCTION.ReverseQn(word(351), 12), 3);
+            p.TailWind_TailWindSpeedKi = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(353)), 3);
+            p.TailWind_DQKPTailWind = Math.Round(COOLDEBUG_FUNCTION.ReverseQn(word(355), 12), 3);
+            p.TailWind_DQKITailWind = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(357)), 3);
+            p.TailWind_IQTailWindCCWRunCur = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(359)) / CurQ, 2);
+            p.CurLimit_Threshold = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(361)) / CurQ, 2);
+            p.Protection_OverSoftCurValue = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(363)) / CurQ, 2);
+            p.Protection_OverCurRecoverTime = word(365);
+            p.Protection_OverProtectVol = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(367)) * SP_InitVoltage_Proportion, 1);
+            p.Protection_OverRecoverVol = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(369)) * SP_InitVoltage_Proportion, 1);
+            p.Protection_UnderRecoverVol = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(371)) * SP_InitVoltage_Proportion, 1);
+            p.Protection_UnderProtectVol = Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(373)) * SP_InitVoltage_Proportion, 1);
+            p.Protection_StallRecoverTime = word(375);
+            p.Protection_StallSensitivity = (byte)word(377);
+            p.Protection_StallRetryStartCount = (byte)word(379);
+            long watt = ((long)bottomData[381] << 24) | ((long)bottomData[382] << 16) | ((long)bottomData[383] << 8) | bottomData[384];
+            p.WattLimit_Threshold = (UInt16)Math.Round(watt / (32767 * CurQ * (32767 / SP_InitVoltage_Proportion)));
+
+            // 速度曲线：每点6字节（起点、偏移、斜率），从385开始
+            double[] input = new double[11];
+            uint[] output = new uint[11];
+            for (int i = 0; i < 11; i++)
+            {
+                input[i] = COOLDEBUG_FUNCTION.ReverseCalcSpeedCurveInput(word(385 + 6 * i));
+                output[i] = (uint)Math.Round(word(387 + 6 * i) / 32767.0 * SpeedBase);
+            }
+            p.Input1 = input[0]; p.Output1 = output[0];
+            p.Input2 = input[1]; p.Output2 = output[1];
+            p.Input3 = input[2]; p.Output3 = output[2];
+            p.Input4 = input[3]; p.Output4 = output[3];
+            p.Input5 = input[4]; p.Output5 = output[4];
+            p.Input6 = input[5]; p.Output6 = output[5];
+            p.Input7 = input[6]; p.Output7 = output[6];
+            p.Input8 = input[7]; p.Output8 = output[7];
+            p.Input9 = input[8]; p.Output9 = output[8];
+            p.Input10 = input[9]; p.Output10 = output[9];
+            p.Input11 = input[10]; p.Output11 = output[10];
+
+            val16 = word(453);
+            valf = COOLDEBUG_FUNCTION.ReverseQn(val16, 12);
+            p.ATO_BW = (UInt16)Math.Round(valf * SpeedHz / (4 * PAI * 0.85));
+            p.ATO_BW_Run = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQn(word(457), 12) * SpeedHz / (4 * PAI * 0.85));
+            p.ATO_BW_Run1 = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQn(word(461), 12) * SpeedHz / (4 * PAI * 0.85));
+            p.ATO_BW_Run2 = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQn(word(465), 12) * SpeedHz / (4 * PAI * 0.85));
+            p.ATO_BW_Run3 = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQn(word(469), 12) * SpeedHz / (4 * PAI * 0.85));
+            p.ATO_BW_Run4 = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQn(word(473), 12) * SpeedHz / (4 * PAI * 0.85));
+            p.FG = word(497) / 10.0;
+            p.StartParam_MotorLoopRPM = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(499)) * SpeedBase);
+
+            //Fill parameters to UI
+            SetParam(p);
             return err;
         }
 
