@@ -277,7 +277,7 @@ namespace Prod_SyteTro
 
                     Action action1 = delegate ()
                     {
-                        
+                        ShowRecvData(rece);
                     };
                     UIAction(action1);
 
@@ -783,6 +783,7 @@ namespace Prod_SyteTro
             _ComSend = new Thread(new ParameterizedThreadStart(ComSend));
             SendSet.SendSetMode = true;
             SendSet.SendSrcSt = false;
+            SendSet.SendSetData = txtBox_Send.Text;
             _ComSend.Start(SendSet);
         }
 
@@ -881,10 +882,12 @@ namespace Prod_SyteTro
 
         private void btn_SendClear_Click(object sender, RoutedEventArgs e)
         {
+            txtBox_Send.Clear();
         }
 
         private void btn_ReceiveClear_Click(object sender, RoutedEventArgs e)
         {
+            txtBox_Receive.Clear();
         }
 
 

@@ -251,7 +251,7 @@ namespace Prod_SyteTro
                     byte byMtType = 0;
                     byCurrChipType = m_sParamCfg.m_sMotorParamCfg.byChipType;
                     SetChipType(m_sParamCfg.m_sMotorParamCfg.byChipType);
-                    if (byCurrChipType == (int)CHIP_TYPE_DEF.CHIP_FUEBK1 || byCurrChipType == (int)CHIP_TYPE_DEF.CHIP_FUEBK2)
+                    if (byCurrChipType == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK1 || byCurrChipType == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK2)
                     {
                         cmbBox_MotorType.SelectedIndex =(int)m_sParamCfg.m_sMotorParamCfg.byMotorType;
                         m_ucEBike.SetParams();
@@ -317,7 +317,7 @@ namespace Prod_SyteTro
             }
 
             byte byCurrChipType = m_sParamCfg.m_sMotorParamCfg.byChipType;
-            if (byCurrChipType == (int)CHIP_TYPE_DEF.CHIP_FUEBK1 || byCurrChipType == (int)CHIP_TYPE_DEF.CHIP_FUEBK2)
+            if (byCurrChipType == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK1 || byCurrChipType == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK2)
             {
                 m_ucEBike.SetParams();
                 m_ucEBike.UpdateParamsToUI();
@@ -345,7 +345,7 @@ namespace Prod_SyteTro
         {
             myTabCtrl.Items.Clear();
 
-            if (byBodySelectionIdx == (int)CHIP_TYPE_DEF.CHIP_FUEBK1 || byBodySelectionIdx == (int)CHIP_TYPE_DEF.CHIP_FUEBK2)
+            if (byBodySelectionIdx == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK1 || byBodySelectionIdx == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK2)
             {
                 InitUserCtrl_EBike();
                 InitTabCtrl_EBike();
@@ -707,7 +707,7 @@ namespace Prod_SyteTro
                 byte byCurrChipType; 
                 byCurrChipType = m_sParamCfg.m_sMotorParamCfg.byChipType;
                 InitTabCtrl(byCurrChipType);
-                if (byCurrChipType == (int)CHIP_TYPE_DEF.CHIP_FUEBK1 || byCurrChipType == (int)CHIP_TYPE_DEF.CHIP_FUEBK2)
+                if (byCurrChipType == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK1 || byCurrChipType == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK2)
                 {
                     m_ucEBike.SetParams();
                     m_ucEBike.UpdateParamsToUI();
@@ -796,6 +796,7 @@ namespace Prod_SyteTro
                         ComPort.PortName = cmbBox_ComPorts.SelectedValue.ToString();
                         ComPort.BaudRate = Convert.ToInt32(cmbBox_BaudRate.SelectedValue);
                         ComPort.Open();
+                        m_strCurrPort = ComPort.PortName;
                         if (ckBox_MatchBaudRateAuto.IsChecked == true)  //自适应波特率
                         {
                             result = MatchBaudRate();

@@ -95,6 +95,7 @@ namespace Prod_SyteTro
             /// page for user control panel
             /// update parameter to ui
             m_sParamCfg = mainWindow.m_sParamCfg;
+            SetBasicReadAddr(m_sParamCfg.m_sMotorParamCfg.byChipType);
 
             return 0;
         }
