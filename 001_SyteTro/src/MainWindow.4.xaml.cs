@@ -124,27 +124,28 @@ namespace Prod_SyteTro
             return SendCmdToHandShakeBootloaderMT(byRetryTimes);
         }
 
+        //以下bIsMT: 由烧录线程调用
         //设置波特率, 成功后串口切换到m_i32BaudRateTmp
-        public int SendCmdToResetBaudRate(ushort wDiv, bool bCheckRecv)
+        public int SendCmdToResetBaudRate(ushort wDiv, bool bIsMT)
         {
             m_wCmdID = 0x10;
             byte[] byCmd = GetDownloadCmd(4, wDiv);
-            int i32Ret = SendDebugCmdRealMT(byCmd, (ushort)byCmd.Length, bCheckRecv, 3, 300);
+            int i32Ret = SendDebugCmdRealMT(byCmd, (ushort)byCmd.Length, true, 3, 300);
             if (i32Ret == 0)
                 ComPort.BaudRate = m_i32BaudRateTmp;
             return i32Ret;
         }
 
         //烧录前握手(Pre_prog_signal), 参数为写通道
-        public int SendCmdToHandShakeBeforeWrite(bool bCheckRecv)
+        public int SendCmdToHandShakeBeforeWrite(bool bIsMT)
         {
             m_wCmdID = (ushort)ParamStructureDef.E_BT_CMD_INDEX.e_PRE_PROG_SIGNAL;
             byte[] byCmd = GetDownloadCmd(5, m_byWriteChannel);
-            return SendDebugCmdRealMT(byCmd, (ushort)byCmd.Length, bCheckRecv, 3, 300);
+            return SendDebugCmdRealMT(byCmd, (ushort)byCmd.Length, true, 3, 300);
         }
 
         //发送特殊命令窗口里的命令, 应答显示在该窗口
-        public int SendDownloadSpecCmd(bool bCheckRecv)
+        public int SendDownloadSpecCmd(bool bIsMT)
         {
             int i32Ret = 0;
             if (m_SpecialCmdWindow != null)
@@ -154,7 +155,7 @@ namespace Prod_SyteTro
             foreach (byte[] byCmd in m_SpecCmdList)
             {
                 m_bShowSpecCmdRecv = (m_SpecialCmdWindow != null);
-                i32Ret |= SendDebugCmdRealMT(byCmd, (ushort)byCmd.Length, bCheckRecv, 3, 300);
+                i32Ret |= SendDebugCmdRealMT(byCmd, (ushort)byCmd.Length, true, 3, 300);
             }
             return i32Ret;
         }
@@ -167,11 +168,14 @@ namespace Prod_SyteTro
             return SendDebugCmdRealMT(byCmd, (ushort)byCmd.Length, true, 3, 1000);
         }
 
-        public int SendExitBootloaderCmd(bool bCheckRecv)
+        //退出Bootloader(无应答)
+        public int SendExitBootloaderCmd(bool bIsMT)
         {
             m_wCmdID = (ushort)ParamStructureDef.E_BT_CMD_INDEX.e_EXIT_BT;
             byte[] byCmd = GetDownloadCmd(3, 0);
-            return SendDebugCmdRealMT(byCmd, (ushort)byCmd.Length, bCheckRecv, 1, 300);
+            int i32Ret = SendDebugCmdRealMT(byCmd, (ushort)byCmd.Length, false, 1, 100);
+            if (!bIsMT) SetStatusBar((i32Ret == 0) ? "Exit Bootloader." : "Exit Bootloader failed.", (i32Ret == 0) ? Brushes.LightGreen : Brushes.Red);
+            return i32Ret;
         }
 
         //接收数据显示
@@ -387,17 +391,17 @@ namespace Prod_SyteTro
         {
             if (m_SpecialCmdWindow == null)
             {
-                m_SpecialCmdWindow = new WindowSpecialCmd() { Owner = this };
+                m_SpecialCmdWindow = new WindowSpecialCmd();
                 m_SpecialCmdWindow.SetSpecCmdEn(m_SpecCmdEnFlag);
                 m_SpecialCmdWindow.Closing += delegate (object s, System.ComponentModel.CancelEventArgs a) { a.Cancel = true; m_SpecialCmdWindow.Hide(); };
             }
             m_SpecialCmdWindow.Show();
         }
 
-        private void ckBox_ResetBaudRate_Click(object sender, RoutedEventArgs e)
+        //烧录时切换到115200
+        private void ckBox_ResetBaudRate_CheckedChanged(object sender, RoutedEventArgs e)
         {
             m_bySetBaudRate = (byte)((ckBox_ResetBaudRate.IsChecked == true) ? 1 : 0);
-            cmbBox_BaudRate.IsEnabled = (ckBox_ResetBaudRate.IsChecked == true);
         }
 
         private bool IsEBikeChip()
