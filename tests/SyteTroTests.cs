@@ -1,6 +1,7 @@
+extern alias SyteTro;
 using System;
 using System.IO;
-using Prod_SyteTro;
+using SyteTro::Prod_SyteTro;
 using Xunit;
 
 namespace Tests
@@ -163,14 +164,14 @@ namespace Tests
         [Fact]
         public void IncrementBase36_CarriesIntoTheNextDigit()
         {
-            Assert.Equal("000A", Prod_SyteTro.CommonFunc.IncrementBase36("0009"));
-            Assert.Equal("0100", Prod_SyteTro.CommonFunc.IncrementBase36("00zz"));
+            Assert.Equal("000A", CommonFunc.IncrementBase36("0009"));
+            Assert.Equal("0100", CommonFunc.IncrementBase36("00zz"));
         }
 
         [Fact]
         public void ConvertHexText2Buf_TurnsSpacedHexIntoBytes()
         {
-            Assert.Equal(new byte[] { 0x46, 0x54, 0x08 }, new Prod_SyteTro.CommonFunc().ConvertHexText2Buf("46 54 08"));
+            Assert.Equal(new byte[] { 0x46, 0x54, 0x08 }, new CommonFunc().ConvertHexText2Buf("46 54 08"));
         }
     }
 }
