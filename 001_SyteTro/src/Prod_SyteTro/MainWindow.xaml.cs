@@ -610,7 +610,7 @@ namespace Prod_SyteTro
 
             //下拉列表 默认选中
             cmbBox_MotorType.SelectedIndex = 6;
-            cmbBox_ChipType.SelectedIndex = cmbBox_MotorType.SelectedIndex - 3;
+            cmbBox_ChipType.SelectedIndex = cmbBox_MotorType.SelectedIndex;
 
             string str = cmbBox_MotorType.SelectedItem as string;  //获取选中的项
         }
