@@ -281,15 +281,15 @@ namespace Prod_SyteTro
         {
             foreach (string strArg in ((App)Application.Current).strList)
             {
-                if (strArg.StartsWith("-C"))
+                if (strArg == "-Control1")
+                    m_ucWrite.UpdateControlsState();
+                else if (strArg.StartsWith("-C"))
                     cmbBox_ChipType.SelectedItem = strArg.Substring(2);
                 else if (strArg.StartsWith("-F"))
                 {
                     m_ucWrite.SetCodeFile(strArg.Substring(2));
                     myTopTalCtrl.SelectedIndex = 1;
                 }
-                else if (strArg == "-Control1")
-                    m_ucWrite.UpdateControlsState();
             }
         }
         #endregion
