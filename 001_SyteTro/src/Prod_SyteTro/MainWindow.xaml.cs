@@ -611,6 +611,7 @@ namespace Prod_SyteTro
             //下拉列表 默认选中
             cmbBox_MotorType.SelectedIndex = 6;
             cmbBox_ChipType.SelectedIndex = cmbBox_MotorType.SelectedIndex;
+            m_sParamCfg.m_sMotorParamCfg.byMotorType = (byte)cmbBox_MotorType.SelectedIndex;
 
             string str = cmbBox_MotorType.SelectedItem as string;  //获取选中的项
         }
