@@ -251,6 +251,7 @@ namespace Prod_SyteTro
                     byte byMtType = 0;
                     byCurrChipType = m_sParamCfg.m_sMotorParamCfg.byChipType;
                     SetChipType(m_sParamCfg.m_sMotorParamCfg.byChipType);
+                    InitTabCtrl(byCurrChipType);
                     if (byCurrChipType == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK1 || byCurrChipType == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK2)
                     {
                         cmbBox_MotorType.SelectedIndex =(int)m_sParamCfg.m_sMotorParamCfg.byMotorType;
@@ -708,6 +709,7 @@ namespace Prod_SyteTro
                 byte byCurrChipType; 
                 byCurrChipType = m_sParamCfg.m_sMotorParamCfg.byChipType;
                 InitTabCtrl(byCurrChipType);
+                SetChipType(byCurrChipType);
                 if (byCurrChipType == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK1 || byCurrChipType == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK2)
                 {
                     m_ucEBike.SetParams();
