@@ -38,7 +38,7 @@ namespace Prod_SyteTro
                 ushort wDiv = 0;
 
                 m_byContinueSendFlag = 1;   //reset
-                cmbBox_BaudRate.SelectedIndex = i % 6;
+                cmbBox_BaudRate.SelectedIndex = i % cmbBox_BaudRate.Items.Count;
                 if (wLoopCnt != 0)
                 {
                     m_bWaitClose = true;
