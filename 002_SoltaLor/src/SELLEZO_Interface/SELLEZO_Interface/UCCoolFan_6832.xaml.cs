@@ -688,7 +688,7 @@ namespace RenvaZo
             Func<int, UInt16> word = i => (UInt16)((bottomData[i] << 8) | bottomData[i + 1]);
 
             // 块中没有的参数（分流电阻、电机直径/BaseSpeed、点数）沿用当前值，其余按CalcParams反算
-            CSParamCoolFan_6832 p = m_csCoolFanParam;
+            CSParamCoolFan_6832 p = (CSParamCoolFan_6832)GetParam();
             double PAI = 3.1415926;
             double SpeedBase = p.BaseSpeed;
             double RSHUNT = p.HardwareParam_HW_RSHUNT;
