@@ -374,8 +374,7 @@ namespace RenvaZo
                 if (m_DevList != null)
                     m_DevList.Clear();
 
-                EnableDebugButton(false);
-                EnableResetButton(false);
+                UIAction(() => { EnableDebugButton(false); EnableResetButton(false); });
 
                 return false;
             }
