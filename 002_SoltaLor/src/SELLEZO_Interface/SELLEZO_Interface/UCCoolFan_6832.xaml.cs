@@ -804,14 +804,14 @@ namespace RenvaZo
             p.Input10 = input[9]; p.Output10 = output[9];
             p.Input11 = input[10]; p.Output11 = output[10];
 
-            val16 = word(453);
-            valf = COOLDEBUG_FUNCTION.ReverseQn(val16, 12);
-            p.ATO_BW = (UInt16)Math.Round(valf * SpeedHz / (4 * PAI * 0.85));
-            p.ATO_BW_Run = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQn(word(457), 12) * SpeedHz / (4 * PAI * 0.85));
-            p.ATO_BW_Run1 = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQn(word(461), 12) * SpeedHz / (4 * PAI * 0.85));
-            p.ATO_BW_Run2 = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQn(word(465), 12) * SpeedHz / (4 * PAI * 0.85));
-            p.ATO_BW_Run3 = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQn(word(469), 12) * SpeedHz / (4 * PAI * 0.85));
-            p.ATO_BW_Run4 = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQn(word(473), 12) * SpeedHz / (4 * PAI * 0.85));
+            // 观测器带宽：Q12 增益 -> ATO_BW
+            Func<int, UInt16> atoBw = i => (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQn(word(i), 12) * SpeedHz / (4 * PAI * 0.85));
+            p.ATO_BW = atoBw(453);
+            p.ATO_BW_Run = atoBw(457);
+            p.ATO_BW_Run1 = atoBw(461);
+            p.ATO_BW_Run2 = atoBw(465);
+            p.ATO_BW_Run3 = atoBw(469);
+            p.ATO_BW_Run4 = atoBw(473);
             p.FG = word(497) / 10.0;
             p.StartParam_MotorLoopRPM = (UInt16)Math.Round(COOLDEBUG_FUNCTION.ReverseQ15(word(499)) * SpeedBase);
 
