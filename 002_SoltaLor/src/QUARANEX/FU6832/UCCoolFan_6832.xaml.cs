@@ -16,7 +16,7 @@ namespace RenvaZo
 
             double PWMCyclePeriod = 1E-3 / m_csCoolFanParam.DriverSignal_PwmFrequency;                  // PWM Cycle Period
 
-            double PreAMP = 5 / GetCurHWAmp((byte)cmb_HW_AMPGAIN.SelectedIndex) / (m_csCoolFanParam.HardwareParam_HW_RSHUNT);
+            double PreAMP = 5.0 / GetCurHWAmp((byte)cmb_HW_AMPGAIN.SelectedIndex) / (m_csCoolFanParam.HardwareParam_HW_RSHUNT);
 
             // Set initial parameters ===================================================================================
             // 1. Hardware parameters

@@ -589,6 +589,7 @@ namespace RenvaZo
         {
             InitDataTable_CloseLoop(count);
             dtSpeedCurve = dtSpeedCurve_CL.Copy();
+            m_row = 0;
 
             InitSpeedCurvePoints();
 
@@ -789,7 +790,7 @@ namespace RenvaZo
             uint[] output = new uint[11];
             for (int i = 0; i < 11; i++)
             {
-                input[i] = COOLDEBUG_FUNCTION.ReverseCalcSpeedCurveInput(word(385 + 6 * i));
+                input[i] = Math.Round(word(385 + 6 * i) / 32767.0 * 100, 1);
                 output[i] = (uint)Math.Round(word(387 + 6 * i) / 32767.0 * SpeedBase);
             }
             p.Input1 = input[0]; p.Output1 = output[0];
