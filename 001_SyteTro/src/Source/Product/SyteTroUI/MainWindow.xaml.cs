@@ -113,6 +113,7 @@ namespace Prod_SyteTro
         private bool UpdateUserCfgToUIData_EBike()         
         {
             m_sParamCfg = commonConfigSetting.m_sParamCfg;
+            m_isw.UpdateParaToUI();
             return true;
 
         }
