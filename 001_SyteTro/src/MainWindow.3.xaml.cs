@@ -789,6 +789,7 @@ namespace Prod_SyteTro
                                     m_sParamCfg.m_sFstartOfUart.byUartDataMode = temp;
                                     m_sParamCfg.m_sFstartOfUart.byReadFlag = byRwFlag;
                                     m_sParamCfg.m_sFstartOfUart.wDataAddr = wAdrr;
+                                    m_wCmdID = 0;
                                     i32Ret = SendDebugCmdRealMT2(byDebugCmd, 8, false, 1);
                                 }
                             }

@@ -116,6 +116,7 @@ namespace Prod_SyteTro
             m_sParamCfg.m_sFstartOfUart.byUartDataMode = (byte)E_UARTDATAMODE.eUartDataMode_AREA_XRAM;
             m_sParamCfg.m_sFstartOfUart.byReadFlag = (byte)(iRwFlag & 0x01);
             m_sParamCfg.m_sFstartOfUart.wDataAddr = wAddr;
+            m_wCmdID = 0;
             return SendDebugCmdReal(byCmd, (ushort)byCmd.Length, true, 3);
         }
 
