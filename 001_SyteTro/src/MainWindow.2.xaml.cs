@@ -803,6 +803,8 @@ namespace Prod_SyteTro
             if (!ComPort.IsOpen)
             {
                 System.Windows.MessageBox.Show("Please open port.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
+                m_ucWrite.SetWriteFlag(!m_ucWrite.GetWriteFlag());      // undo the Write click's toggle
+                m_ucWrite.EnableCtrl(!m_ucWrite.GetWriteFlag());
                 return;
             }
             if (Sending) return;
