@@ -764,7 +764,10 @@ namespace Prod_SyteTro
         private void MenuLoadDefault_Click(object sender, RoutedEventArgs e)
         {
             int result = 0;
+            result = OpenSpecifyConfig(AppDomain.CurrentDomain.BaseDirectory + "UserConfigFile\\FTDefaultConfig_" + cmbBox_MotorType.SelectedItem + ".pfd");
+            InitTabCtrl(m_sParamCfg.m_sMotorParamCfg.byChipType);
             result = LoadDefaultConfig(null);
+            SetChipType(m_sParamCfg.m_sMotorParamCfg.byChipType);
         }
 
         private void MenuAbout_Click(object sender, RoutedEventArgs e)

@@ -526,15 +526,12 @@ namespace Prod_SyteTro
 
             byChipType = m_sParamCfg.m_sMotorParamCfg.byChipType;
 
-            if (byChipType == 11 || byChipType == 12)
+            if (byChipType == 11 || byChipType == 12)//6832/6831 E-Bike
             {
-                if (m_sParamCfg.m_sMotorParamCfg.byMotorType == 6 || m_sParamCfg.m_sMotorParamCfg.byMotorType == 7)//6832/6831 E-Bike
-                {
-                    retval = commonConfigSetting.LoadConfig_EBike(filename);
-                    if (retval != 0)
-                        return retval;
-                    UpdateUserCfgToUIData_EBike();
-                }
+                retval = commonConfigSetting.LoadConfig_EBike(filename);
+                if (retval != 0)
+                    return retval;
+                UpdateUserCfgToUIData_EBike();
             }
             else//68xx normal
             {
