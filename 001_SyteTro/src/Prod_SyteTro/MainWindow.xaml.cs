@@ -330,6 +330,7 @@ namespace Prod_SyteTro
             {
                 m_ucSetting1.ClearUIContent();
                 m_ucSetting2.ClearUIContent();
+                result = OpenSpecifyConfig(strFullPath);
                 m_ucSetting1.UpdateParaToUI();
                 m_ucSetting1.UpdateUserConfigToUI();
                 m_ucSetting2.UpdateParaToUI();
