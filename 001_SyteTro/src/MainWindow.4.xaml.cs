@@ -284,7 +284,13 @@ namespace Prod_SyteTro
                 if (strArg == "-Control1")
                     m_ucWrite.UpdateControlsState();
                 else if (strArg.StartsWith("-C"))
+                {
+                    string strSN = Properties.Settings.Default.mySN;    //MT默认配置会把SN置为0001
                     cmbBox_ChipType.SelectedItem = strArg.Substring(2);
+                    InitTabCtrl(GetChipType());
+                    m_sParamCfg.m_sMotorParamCfg.byChipType = GetChipType();
+                    Properties.Settings.Default.mySN = strSN;
+                }
                 else if (strArg.StartsWith("-F"))
                 {
                     m_ucWrite.SetCodeFile(strArg.Substring(2));
