@@ -330,6 +330,7 @@ namespace Prod_SyteTro
             {
                 m_ucSetting1.ClearUIContent();
                 m_ucSetting2.ClearUIContent();
+                result = OpenSpecifyConfig(strFullPath);
                 m_ucSetting1.UpdateParaToUI();
                 m_ucSetting1.UpdateUserConfigToUI();
                 m_ucSetting2.UpdateParaToUI();
@@ -764,7 +765,10 @@ namespace Prod_SyteTro
         private void MenuLoadDefault_Click(object sender, RoutedEventArgs e)
         {
             int result = 0;
+            result = OpenSpecifyConfig(AppDomain.CurrentDomain.BaseDirectory + "UserConfigFile\\FTDefaultConfig_" + cmbBox_MotorType.SelectedItem + ".pfd");
+            InitTabCtrl(m_sParamCfg.m_sMotorParamCfg.byChipType);
             result = LoadDefaultConfig(null);
+            SetChipType(m_sParamCfg.m_sMotorParamCfg.byChipType);
         }
 
         private void MenuAbout_Click(object sender, RoutedEventArgs e)
