@@ -290,6 +290,7 @@ namespace Prod_SyteTro
                     cmbBox_ChipType.SelectedItem = strArg.Substring(2);
                     InitTabCtrl(GetChipType());
                     m_sParamCfg.m_sMotorParamCfg.byChipType = GetChipType();
+                    if (m_ucReadParam != null) m_ucReadParam.UpdateParaToUI();  //读参数基地址随芯片
                     Properties.Settings.Default.mySN = strSN;
                 }
                 else if (strArg.StartsWith("-F"))
