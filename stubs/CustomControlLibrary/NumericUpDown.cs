@@ -25,6 +25,7 @@ namespace CustomControlLibrary
             btnUp.Click += (s, e) => Value++;
             btnDown.Click += (s, e) => Value--;
             m_textBox.LostFocus += (s, e) => CommitText();
+            m_textBox.LostKeyboardFocus += (s, e) => CommitText();
             m_textBox.KeyDown += (s, e) => { if (e.Key == Key.Enter) CommitText(); };
             Grid grid = new Grid();
             grid.ColumnDefinitions.Add(new ColumnDefinition());
