@@ -1060,11 +1060,11 @@ namespace RenvaZo
                         }
                         EnableResetButton(true);
                     }
-
-                    m_isDownloadFw = 0x00;
-                    m_executeType = 0x00;
                 }
             }
+
+            m_isDownloadFw = 0x00;
+            m_executeType = 0x00;
         }
 
         public bool IsBwBusy()
@@ -1589,6 +1589,8 @@ namespace RenvaZo
 
                 bw.RunWorkerAsync(option);
             }
+
+            if (!bw.IsBusy) { m_isDownloadFw = 0x00; m_executeType = 0x00; }
         }
 
         private void btn_Stop_Click(object sender, RoutedEventArgs e)
