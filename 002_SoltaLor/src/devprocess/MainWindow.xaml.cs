@@ -1430,6 +1430,10 @@ namespace RenvaZo
                     UpdateWriteSrcBinFile(codeFile);
                 }
             }
+            else
+            {
+                UpdateWriteSrcBinFile(m_strSourceBinFile);
+            }
 
             Download();
         }
