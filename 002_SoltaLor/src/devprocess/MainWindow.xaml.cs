@@ -2848,14 +2848,7 @@ namespace RenvaZo
                 string Param1 = "-C";
                 Param1 += (string)cmb_ChipType.SelectedValue;
                 string Param2 = "-F";
-                if ((string)cmb_ChipType.SelectedValue == "FU6832")
-                {
-                    Param2 += Environment.CurrentDirectory + @"\UserCode\" + "CoolingFanCode_6832.bin";
-                }
-                else if ((string)cmb_ChipType.SelectedValue == "FU5821")
-                { 
-                    Param2 += Environment.CurrentDirectory + @"\UserCode\" + "CoolingFanCode_5821.bin";
-                }
+                Param2 += m_strSourceBinFile;
 
                 string Param3 = "-Control1";
     
