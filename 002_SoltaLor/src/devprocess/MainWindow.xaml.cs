@@ -1389,6 +1389,7 @@ namespace RenvaZo
                     strFile = @"BingXiangYaSuoJiCode.bin";
                     m_strSourceBinFile = Environment.CurrentDirectory + "\\UserCode\\" + strFile;
                 }
+                chk_ReadWhileDebug.IsEnabled = true;
             }
             else if (ss == (string)TryFindResource("ChipType5821"))
             {
