@@ -1737,7 +1737,7 @@ namespace RenvaZo
             int iRslt = 0;
 
             // Retrive update variables value in RAM emdedded in Program          
-            if (m_isRealTimeRead == 0x01)
+            if (m_isRealTimeRead == 0x01 && isReading)
             {
                 displayTimer.Stop();
                 isReading = false;
@@ -1759,7 +1759,7 @@ namespace RenvaZo
         private void btnReset_Click(object sender, RoutedEventArgs e)
         {
             StatusAfterReset();
-            if (m_isRealTimeRead == 0x01)
+            if (m_isRealTimeRead == 0x01 && isReading)
             {
                 displayTimer.Stop();
                 isReading = false;
