@@ -3004,7 +3004,7 @@ namespace RenvaZo
                 if (tvi_CoolFan.IsSelected)
                 {
                     string Filename = m_ucCoolFan6832.SetCodeFile();
-                    if (Filename != "") m_strSourceBinFile = Environment.CurrentDirectory + @"\UserCode\" + Filename;
+                    if (Filename != "") m_strSourceBinFile = Environment.CurrentDirectory + @"\UserCode\" + Filename; else m_strSourceBinFile = "";
                 }
             }
         }
