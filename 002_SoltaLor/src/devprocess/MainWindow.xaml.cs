@@ -1521,7 +1521,7 @@ namespace RenvaZo
             btnExecuteClick(1);
         }
 
-        private int UpdateBinFile()
+        public int UpdateBinFile()
         {
             int iRslt = 0;
 

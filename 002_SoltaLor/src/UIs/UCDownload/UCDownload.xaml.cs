@@ -82,7 +82,17 @@ namespace RenvaZo
 
         private void btn_Generate_Click(object sender, RoutedEventArgs e)
         {
+            string binFile = Environment.CurrentDirectory + "\\UserCode\\" + "BingXiangYaSuoJiCode.bin";
+            UInt16 srcCrc = 0;
 
+            if (mainWindow.UpdateBinFile() != 0)
+                return;
+
+            srcCrc = CommonFunc.crc16_file(binFile, 0, (int)new FileInfo(binFile).Length);
+            m_SrcCrcValue = srcCrc;
+
+            textBox_CodeFile.Text = binFile;
+            label_SrcCrc.Content = "Checksum: 0x" + srcCrc.ToString("X4");
         }
 
         private void btn_Open_Click(object sender, RoutedEventArgs e)
@@ -119,6 +129,11 @@ namespace RenvaZo
         private void btn_WriteEfuse_Click(object sender, RoutedEventArgs e)
         {
             ellipse_Verify.Fill = Brushes.Gray;
+            if (textBox_CodeFile.Text == "")
+            {
+                MessageBox.Show("please select a valid bin file.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
+                return;
+            }
 
             mainWindow.UpdateWriteSrcBinFile(textBox_CodeFile.Text);
             mainWindow.Download();
