@@ -1060,11 +1060,11 @@ namespace RenvaZo
                         }
                         EnableResetButton(true);
                     }
-
-                    m_isDownloadFw = 0x00;
-                    m_executeType = 0x00;
                 }
             }
+
+            m_isDownloadFw = 0x00;
+            m_executeType = 0x00;
         }
 
         public bool IsBwBusy()
@@ -1389,6 +1389,7 @@ namespace RenvaZo
                     strFile = @"BingXiangYaSuoJiCode.bin";
                     m_strSourceBinFile = Environment.CurrentDirectory + "\\UserCode\\" + strFile;
                 }
+                chk_ReadWhileDebug.IsEnabled = true;
             }
             else if (ss == (string)TryFindResource("ChipType5821"))
             {
@@ -1429,6 +1430,10 @@ namespace RenvaZo
                     UpdateSourceBinFile(codeFile);
                     UpdateWriteSrcBinFile(codeFile);
                 }
+            }
+            else
+            {
+                UpdateWriteSrcBinFile(m_strSourceBinFile);
             }
 
             Download();
@@ -1516,7 +1521,7 @@ namespace RenvaZo
             btnExecuteClick(1);
         }
 
-        private int UpdateBinFile()
+        public int UpdateBinFile()
         {
             int iRslt = 0;
 
@@ -1589,6 +1594,8 @@ namespace RenvaZo
 
                 bw.RunWorkerAsync(option);
             }
+
+            if (!bw.IsBusy) { m_isDownloadFw = 0x00; m_executeType = 0x00; }
         }
 
         private void btn_Stop_Click(object sender, RoutedEventArgs e)
@@ -1730,7 +1737,7 @@ namespace RenvaZo
             int iRslt = 0;
 
             // Retrive update variables value in RAM emdedded in Program          
-            if (m_isRealTimeRead == 0x01)
+            if (m_isRealTimeRead == 0x01 && isReading)
             {
                 displayTimer.Stop();
                 isReading = false;
@@ -1752,7 +1759,7 @@ namespace RenvaZo
         private void btnReset_Click(object sender, RoutedEventArgs e)
         {
             StatusAfterReset();
-            if (m_isRealTimeRead == 0x01)
+            if (m_isRealTimeRead == 0x01 && isReading)
             {
                 displayTimer.Stop();
                 isReading = false;
@@ -2842,14 +2849,7 @@ namespace RenvaZo
                 string Param1 = "-C";
                 Param1 += (string)cmb_ChipType.SelectedValue;
                 string Param2 = "-F";
-                if ((string)cmb_ChipType.SelectedValue == "FU6832")
-                {
-                    Param2 += Environment.CurrentDirectory + @"\UserCode\" + "CoolingFanCode_6832.bin";
-                }
-                else if ((string)cmb_ChipType.SelectedValue == "FU5821")
-                { 
-                    Param2 += Environment.CurrentDirectory + @"\UserCode\" + "CoolingFanCode_5821.bin";
-                }
+                Param2 += m_strSourceBinFile;
 
                 string Param3 = "-Control1";
     
@@ -3004,7 +3004,7 @@ namespace RenvaZo
                 if (tvi_CoolFan.IsSelected)
                 {
                     string Filename = m_ucCoolFan6832.SetCodeFile();
-                    if (Filename != "") m_strSourceBinFile = Environment.CurrentDirectory + @"\UserCode\" + Filename;
+                    if (Filename != "") m_strSourceBinFile = Environment.CurrentDirectory + @"\UserCode\" + Filename; else m_strSourceBinFile = "";
                 }
             }
         }
