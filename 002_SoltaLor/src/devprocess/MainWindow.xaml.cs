@@ -1491,12 +1491,11 @@ namespace RenvaZo
             SetDisplayVal();
 
             string strFile = m_strSourceBinFile;
-            long fileLength = new System.IO.FileInfo(strFile).Length;
 
             int iRslt = 0;
 
             //combine into flash buffer
-            iRslt = CombineParamToBin(strFile, fileLength);
+            iRslt = CombineParamToBin(strFile);
 
             if (iRslt != 0)
             {
@@ -1526,10 +1525,9 @@ namespace RenvaZo
             int iRslt = 0;
 
             string strFile = m_strSourceBinFile;
-            long fileLength = new System.IO.FileInfo(strFile).Length;
 
             //combine into flash buffer
-            iRslt = CombineParamToBin(strFile, fileLength);
+            iRslt = CombineParamToBin(strFile);
 
             if (iRslt != 0)
             {
@@ -2222,7 +2220,7 @@ namespace RenvaZo
             /*combine into flash buffer*/
             ret = CombineParamToBin(strBinFile, fileLength);
 
-            return 0;
+            return ret;
         }
 
         private int CombineParamToBin(string strBinFile, long fileSize)
