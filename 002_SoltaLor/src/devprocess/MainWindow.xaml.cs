@@ -1013,7 +1013,7 @@ namespace RenvaZo
                     {
                         chk_ReadWhileDebug.IsEnabled = false;
                     }
-                    else if (cmb_ChipType.SelectedValue.ToString() == (string)TryFindResource("ChipType5821"))
+                    else
                     {
                         chk_ReadWhileDebug.IsEnabled = true;
                     }
@@ -1609,7 +1609,7 @@ namespace RenvaZo
             {
                 chk_ReadWhileDebug.IsEnabled = false;
             }
-            else if (cmb_ChipType.SelectedValue.ToString() == (string)TryFindResource("ChipType5821"))
+            else
             {
                 chk_ReadWhileDebug.IsEnabled = true;
             }
@@ -1991,7 +1991,7 @@ namespace RenvaZo
             {
                 chk_ReadWhileDebug.IsEnabled = false;
             }
-            else if (cmb_ChipType.SelectedValue.ToString() == (string)TryFindResource("ChipType5821"))
+            else
             {
                 chk_ReadWhileDebug.IsEnabled = true;
             }
