@@ -173,5 +173,15 @@ namespace Tests
         {
             Assert.Equal(new byte[] { 0x46, 0x54, 0x08 }, new CommonFunc().ConvertHexText2Buf("46 54 08"));
         }
+
+        // AdvancedDlg's Reset sets the chip type of its QC list again.
+        [Fact]
+        public void SetChipType_Again_KeepsTheTwelveQcItems()
+        {
+            FTMcuQcItems items = new FTMcuQcItems();
+            items.SetChipType(0);
+            items.SetChipType(0);
+            Assert.Equal(FTMcuQcItems.MAX_ITEM_NUM, items.Count);
+        }
     }
 }

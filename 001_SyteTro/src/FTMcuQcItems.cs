@@ -180,6 +180,7 @@ namespace Prod_SyteTro
 		public int SetChipType(byte byChipIdx)
 		{
 			m_eChipType1 = (ParamStructureDef.E_FTMCU_CHIP_TYPE)byChipIdx;
+			this.Clear();
 			this.InitDataValue(m_eChipType1);
 			return 0;
 		}
