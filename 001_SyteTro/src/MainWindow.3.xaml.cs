@@ -468,7 +468,7 @@ namespace Prod_SyteTro
                 byCmdBuf[5 + j] = bySn[j];
             }
 
-            ushort checkout = crc16(bySn, 128);
+            ushort checkout = crc16(byCmdBuf, 133);
             byCmdBuf[134] = (byte)(checkout);
             byCmdBuf[133] = (byte)(checkout >> 8);
             try
