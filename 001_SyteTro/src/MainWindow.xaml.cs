@@ -697,6 +697,7 @@ namespace Prod_SyteTro
             {
                 m_byReceBuffer[i] = byBuf[i];
             }
+            if (byBuf.Length < 13) return;
 
             string strTemp = string.Format("02addr:0x{0:X4}, data:{1:X2} {2:X2} {3:X2} {4:X2} {5:X2} {6:X2} {7:X2} {8:X2}", wAddr, byBuf[5], byBuf[6], byBuf[7], byBuf[8], byBuf[9], byBuf[10], byBuf[11], byBuf[12]);
             OutputDebugString(strTemp);
