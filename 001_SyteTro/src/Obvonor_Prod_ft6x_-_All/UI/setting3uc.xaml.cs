@@ -297,10 +297,10 @@ namespace Prod_SyteTro
             string strTmp = "";
             double dTmp = 0.0;
 
-            double.TryParse(strTmp, out dTmp);
+            bool bRet = double.TryParse(strTmp, out dTmp);
 
             //set bound value
-            int iRet = CheckValueValid(0.0, 1.0, dTmp);
+            int iRet = bRet ? CheckValueValid(0.0, 1.0, dTmp) : 2;
             if (iRet != 0)
             {
                 dTmp = m_sParamCfg.m_sOtherCfg.dDOUTMAX;
@@ -335,10 +335,10 @@ namespace Prod_SyteTro
             string strTmp = "";
             double dTmp = 0.0;
 
-            double.TryParse(strTmp, out dTmp);
+            bool bRet = double.TryParse(strTmp, out dTmp);
 
             //set bound value
-            int iRet = CheckValueValid(-1.0, 1.0, dTmp);
+            int iRet = bRet ? CheckValueValid(-1.0, 1.0, dTmp) : 2;
             if (iRet != 0)
             {
                 dTmp = m_sParamCfg.m_sOtherCfg.dDOUTMIN;
@@ -373,10 +373,10 @@ namespace Prod_SyteTro
             string strTmp = null;
             double dTmp = 0.0;
 
-            double.TryParse(strTmp, out dTmp);
+            bool bRet = double.TryParse(strTmp, out dTmp);
 
             //set bound value
-            int iRet = CheckValueValid(0.0, 1.0, dTmp);
+            int iRet = bRet ? CheckValueValid(0.0, 1.0, dTmp) : 2;
             if (iRet != 0)
             {
                 dTmp = m_sParamCfg.m_sOtherCfg.dQOUTMAX;
@@ -411,10 +411,10 @@ namespace Prod_SyteTro
             string strTmp = "";
             double dTmp = 0.0;
 
-            double.TryParse(strTmp, out dTmp);
+            bool bRet = double.TryParse(strTmp, out dTmp);
 
             //set bound value
-            int iRet = CheckValueValid(-1.0, 1.0, dTmp);
+            int iRet = bRet ? CheckValueValid(-1.0, 1.0, dTmp) : 2;
             if (iRet != 0)
             {
                 dTmp = m_sParamCfg.m_sOtherCfg.dQOUTMIN;
@@ -449,10 +449,10 @@ namespace Prod_SyteTro
             string strTmp = "";
             double dTmp = 0.0;
 
-            double.TryParse(strTmp, out dTmp);
+            bool bRet = double.TryParse(strTmp, out dTmp);
 
             //set bound value
-            int iRet = CheckValueValid(0.0, 8.0, dTmp);
+            int iRet = bRet ? CheckValueValid(0.0, 8.0, dTmp) : 2;
             if (iRet != 0)
             {
                 if (m_byIsLoadDefault == 0x01)
@@ -511,10 +511,10 @@ namespace Prod_SyteTro
             string strTmp = "";
             double dTmp = 0.0;
 
-            double.TryParse(strTmp, out dTmp);
+            bool bRet = double.TryParse(strTmp, out dTmp);
 
             //set bound value
-            int iRet = CheckValueValid(0.0, 8.0, dTmp);
+            int iRet = bRet ? CheckValueValid(0.0, 8.0, dTmp) : 2;
             if (iRet != 0)
             {
                 if (m_byIsLoadDefault == 0x01)
@@ -703,7 +703,7 @@ namespace Prod_SyteTro
             if (!bRet)
             {
                 MessageBox.Show("Please input integer number.");
-                wTmp = 0;
+                wTmp = m_sParamCfg.m_sPwmSpeedModeCfg.wSpeedMax;
                 iRet = 2;
             }
             else
