@@ -583,6 +583,11 @@ namespace Prod_SyteTro
         {
             DateTime today = System.DateTime.Now;
 
+            if (byBuf.Length <= 15843)
+            {
+                return;
+            }
+
             #region Year
             int iYear = (today.Year + 4) / 10 % 10;
             byte[] bYear = System.Text.Encoding.Default.GetBytes(iYear.ToString());
