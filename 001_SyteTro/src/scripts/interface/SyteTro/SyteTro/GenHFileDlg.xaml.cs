@@ -408,7 +408,7 @@ namespace Prod_SyteTro
                 HWstr += WriteStr;
                 HWstr += "/*******顺风闭环启动ATO分段值****/\r\n";
                 float_tmp = (double)m_sParamCfg.m_sMotorStartCfg.wAtoBwTailLow;
-                WriteStr = string.Format("#define \tATO_BW_RUN3\t\t\t\t    {0:F1}\r\n", float_tmp);
+                WriteStr = string.Format("#define \tATO_BW_TailLow\t\t\t    {0:F1}\r\n", float_tmp);
                 HWstr += WriteStr;
                 float_tmp = (double)m_sParamCfg.m_sMotorStartCfg.wAtoBwTailHigh;
                 WriteStr = string.Format("#define \tATO_BW_RUN6\t\t\t\t\t{0:F1}\r\n", float_tmp);
