@@ -1684,6 +1684,7 @@ namespace RenvaZo
             catch (Exception ex)
             {
                 LOG.Write(ex.ToString());
+                ret = 1;
             }
             
             return ret;
@@ -1828,6 +1829,7 @@ namespace RenvaZo
             catch (Exception ex)
             {
                 LOG.Write(ex.ToString());
+                ret = 1;
             }
 
             return ret;
