@@ -22,6 +22,7 @@ namespace Prod_SyteTro
 		{
 			MessageBox.Show(string.Concat("Exception:", e.Exception.Message));
 			strLogAddr = AppDomain.CurrentDomain.BaseDirectory + "Log\\logErrInfo.log";
+			Directory.CreateDirectory(Path.GetDirectoryName(strLogAddr));
 			swLog = new StreamWriter(strLogAddr, true);
 			swLog.WriteLine("Time:" + DateTime.Now.ToString());
 			swLog.WriteLine(e.Exception.ToString());

@@ -16,6 +16,7 @@ namespace Prod_SyteTro
 			if (m_strFileName == null)
 			{
 				m_strFileName = string.Format("{0:s}log\\record.log", AppDomain.CurrentDomain.BaseDirectory);
+				Directory.CreateDirectory(Path.GetDirectoryName(m_strFileName));
 			}
 			StreamWriter streamWriter = new StreamWriter(m_strFileName, true);
 			streamWriter.WriteLine("-----------<>-----------");

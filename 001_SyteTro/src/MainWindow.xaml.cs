@@ -729,6 +729,7 @@ namespace Prod_SyteTro
                 string now = string.Format("{0:MMdd_HHmmss}",DateTime.Now);
 
                 string filePath = AppDomain.CurrentDomain.BaseDirectory + "Log\\" + "AutoSave_"+now+".bin";
+                Directory.CreateDirectory(Path.GetDirectoryName(filePath));
                 FileStream fileStream = new FileStream(filePath, FileMode.OpenOrCreate);
                 BinaryWriter writer = new BinaryWriter(fileStream);
 

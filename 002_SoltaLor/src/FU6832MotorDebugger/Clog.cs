@@ -6,6 +6,7 @@ namespace RenvaZo {
         public static bool Write(string message) {
             if (m_strFileName==null) {
                 m_strFileName = string.Format("{0:s}log\\record.log",  AppDomain.CurrentDomain.BaseDirectory);
+                Directory.CreateDirectory(Path.GetDirectoryName(m_strFileName));
             }
             StreamWriter sw = new StreamWriter(m_strFileName, true);
             sw.WriteLine("Time:"+System.DateTime.Now.ToString());

@@ -2186,6 +2186,7 @@ namespace RenvaZo
         private void PrintDebugLog()
         {
             string strFile = Environment.CurrentDirectory + @"\log\PrintDebug.log";
+            Directory.CreateDirectory(Path.GetDirectoryName(strFile));
             System.IO.StreamWriter file = new System.IO.StreamWriter(strFile, false);
 
             int address = startAddr;
