@@ -2022,7 +2022,15 @@ namespace RenvaZo
             string genBinFile = AppDomain.CurrentDomain.BaseDirectory + "UserCode\\VALMEMEX_" + DateTime.Now.ToString("yyyyMMdd_HHmmss.bin");
 
             CalcParams(param, 0, param.Length);
-            System.IO.File.Copy(binFile, genBinFile);
+            try
+            {
+                System.IO.File.Copy(binFile, genBinFile);
+            }
+            catch (System.IO.IOException ex)
+            {
+                MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK);
+                return;
+            }
             ret = MergeParam2BinFile(param, genBinFile, fileOffset, bufLen);
 
             if (ret)

@@ -960,7 +960,15 @@ namespace RenvaZo
 
             CalcParams(srcBuf, 0x00, srcBuf.Length);
 
-            System.IO.File.Copy(binFileTemp, binFile);
+            try
+            {
+                System.IO.File.Copy(binFileTemp, binFile);
+            }
+            catch (System.IO.IOException ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK);
+                return;
+            }
             bRet = MergeParam2BinFile(srcBuf, binFile, StartAddr, param_len);
             if (bRet == true)
             {
