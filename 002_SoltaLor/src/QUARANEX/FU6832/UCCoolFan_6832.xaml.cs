@@ -537,8 +537,8 @@ namespace RenvaZo
             BuildA_MTR_PARA_6832[482] = (byte)(m_csFormula.Q15_w(2 * PAI * ATO_BW_Wind * ATO_BW_Wind * PWMCyclePeriod / SpeedHz) & 0xff);
 
             //滤波器带宽低通滤波器的带宽
-            BuildA_MTR_PARA_6832[483] = (byte)(m_csFormula.Q15_w(2 * PAI * ATO_BW_Wind * PWMCyclePeriod) >> 8);
-            BuildA_MTR_PARA_6832[484] = (byte)(m_csFormula.Q15_w(2 * PAI * ATO_BW_Wind * PWMCyclePeriod) & 0xff);
+            BuildA_MTR_PARA_6832[483] = (byte)(m_csFormula.Q15_w(2 * PAI * SPD_BW_Wind * PWMCyclePeriod) >> 8);
+            BuildA_MTR_PARA_6832[484] = (byte)(m_csFormula.Q15_w(2 * PAI * SPD_BW_Wind * PWMCyclePeriod) & 0xff);
 
             // ------12
             BuildA_MTR_PARA_6832[485] = (byte)((m_csFormula.Qn_w(4 * MotorAccTimeConst * ATO_CCW_BW / SpeedHz, 12)) >> 8); //KSPD
