@@ -10,6 +10,7 @@ namespace RenvaZo
         private void Application_DispatcherUnhandledException(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e)
         {
             string logFile = System.Environment.CurrentDirectory + @"\log\exception.log";
+            Directory.CreateDirectory(Path.GetDirectoryName(logFile));
             StreamWriter sw = new StreamWriter(logFile, true);
             sw.WriteLine("Time:" + System.DateTime.Now.ToString());
             sw.WriteLine(e.Exception.ToString());
