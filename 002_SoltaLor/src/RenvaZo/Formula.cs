@@ -167,7 +167,7 @@ namespace RenvaZo
         public ushort CalcObswKpGainWind(double dTemp)
         {
             ushort uiTmp=0;
-            uiTmp=CalcObswKpGainWind(dTemp);
+            uiTmp=ConverDouble2Word(dTemp);
             return uiTmp;
         }
 
@@ -175,7 +175,7 @@ namespace RenvaZo
         public ushort CalcObswKiGainWind(double dTemp)
         {
             ushort uiTmp=0;
-            uiTmp=CalcObswKiGainWind(dTemp);
+            uiTmp=ConverDouble2Word(dTemp);
             return uiTmp;
         }
 
