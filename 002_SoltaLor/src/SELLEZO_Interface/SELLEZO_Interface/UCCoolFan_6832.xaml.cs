@@ -78,7 +78,7 @@ namespace RenvaZo
                 for (int i = 0; i < dtSpeedCurve.Rows.Count; i++)
                 {
                     p0.X = double.Parse(dtSpeedCurve.Rows[i].ItemArray[0].ToString());
-                    p0.Y = int.Parse(dtSpeedCurve.Rows[i].ItemArray[1].ToString());
+                    p0.Y = double.Parse(dtSpeedCurve.Rows[i].ItemArray[1].ToString());
                     spPoints.Add(p0);
                 }
 

@@ -805,151 +805,151 @@ namespace RenvaZo
                     case 0:
                         {
                             this.m_csCoolFanParam.Input1 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output1 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output1 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 1:
                         {
                             this.m_csCoolFanParam.Input2 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output2 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output2 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 2:
                         {
                             this.m_csCoolFanParam.Input3 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output3 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output3 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 3:
                         {
                             this.m_csCoolFanParam.Input4 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output4 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output4 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 4:
                         {
                             this.m_csCoolFanParam.Input5 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output5 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output5 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 5:
                         {
                             this.m_csCoolFanParam.Input6 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output6 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output6 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 6:
                         {
                             this.m_csCoolFanParam.Input7 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output7 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output7 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 7:
                         {
                             this.m_csCoolFanParam.Input8 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output8 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output8 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 8:
                         {
                             this.m_csCoolFanParam.Input9 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output9 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output9 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 9:
                         {
                             this.m_csCoolFanParam.Input10 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output10 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output10 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 10:
                         {
                             this.m_csCoolFanParam.Input11 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output11 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output11 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 11:
                         {
                             this.m_csCoolFanParam.Input12 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output12 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output12 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 12:
                         {
                             this.m_csCoolFanParam.Input13 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output13 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output13 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 13:
                         {
                             this.m_csCoolFanParam.Input14 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output14 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output14 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 14:
                         {
                             this.m_csCoolFanParam.Input15 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output15 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output15 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 15:
                         {
                             this.m_csCoolFanParam.Input16 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output16 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output16 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 16:
                         {
                             this.m_csCoolFanParam.Input17 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output17 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output17 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 17:
                         {
                             this.m_csCoolFanParam.Input18 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output18 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output18 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 18:
                         {
                             this.m_csCoolFanParam.Input19 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output19 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output19 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 19:
                         {
                             this.m_csCoolFanParam.Input20 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output20 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output20 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 20:
                         {
                             this.m_csCoolFanParam.Input21 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output21 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output21 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 21:
                         {
                             this.m_csCoolFanParam.Input22 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output22 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output22 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 22:
                         {
                             this.m_csCoolFanParam.Input23 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output23 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output23 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 23:
                         {
                             this.m_csCoolFanParam.Input24 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output24 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output24 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     case 24:
                         {
                             this.m_csCoolFanParam.Input25 = Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[0]);
-                            this.m_csCoolFanParam.Output25 = Convert.ToUInt32(this.dtSpeedCurve.Rows[i].ItemArray[1]);
+                            this.m_csCoolFanParam.Output25 = Convert.ToUInt32(Convert.ToDouble(this.dtSpeedCurve.Rows[i].ItemArray[1]));
                             break;
                         }
                     default:
