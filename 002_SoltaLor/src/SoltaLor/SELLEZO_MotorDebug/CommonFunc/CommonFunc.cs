@@ -85,13 +85,14 @@ namespace RenvaZo
         public static ushort crc16_file(string fileName, int index, int len)
         {
             ushort result = CRC_SEED;
-            FileStream fs = new FileStream(fileName, FileMode.OpenOrCreate);
+            FileStream fs = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.Read);
             BinaryReader br = new BinaryReader(fs);
+            fs.Position = index;
             byte[] ucData = new byte[SECTOR_SIZE];
             int blockSize = 0;
             while (br.BaseStream.Position < index + len)
             {
-                int lastSpace = (int)(br.BaseStream.Length - br.BaseStream.Position);
+                int lastSpace = (int)(Math.Min(br.BaseStream.Length, (long)index + len) - br.BaseStream.Position);
                 blockSize = ucData.Length <= lastSpace ? ucData.Length : lastSpace;
                 if (blockSize <= 0) break;
                 br.Read(ucData, 0, blockSize);
@@ -118,7 +119,7 @@ namespace RenvaZo
             byte[] data = new byte[len];
             try
             {
-                FileStream fs = new FileStream(fileName, FileMode.Open);
+                FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
                 BinaryReader br = new BinaryReader(fs);
                 fs.Position = offset;
                 data = br.ReadBytes(len);
