@@ -191,7 +191,7 @@ namespace RenvaZo
             }
             else
             {
-                result = (short)(Buf_RD.dwRegVal[0]);//读写SPIDLL为什么是int，因为返回值有错误信息的定义。
+                result = (ushort)(Buf_RD.dwRegVal[0]);//读写SPIDLL为什么是int，因为返回值有错误信息的定义。
             }
 
             return result;
@@ -967,7 +967,7 @@ namespace RenvaZo
 
         private void SetcmbHWRSHUNTValue()
         {
-            string value = m_csCoolFanParam.HardwareParam_HW_RSHUNT.ToString();
+            string value = m_csCoolFanParam.HardwareParam_HW_RSHUNT.ToString(System.Globalization.CultureInfo.InvariantCulture);
             if (value == "0.05")
                 cmb_HW_RSHUNT.SelectedIndex = 0;
             else if (value == "0.02")
