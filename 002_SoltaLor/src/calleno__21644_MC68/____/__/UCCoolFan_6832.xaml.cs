@@ -450,6 +450,8 @@ namespace RenvaZo
 
             ushort maxThreshold = 0;
             maxThreshold = (ushort)(0.8 * this.m_csCoolFanParam.SpeedControl_MotorMaxSpeed);
+            if (CheckInputValid(this.textBox_MotorMaxSpeed.Text, 1000, 60000) == 0)
+                maxThreshold = (ushort)(0.8 * Convert.ToUInt16(this.textBox_MotorMaxSpeed.Text));
             ERR = CheckInputValid(this.textBox_TailWindHighSpeedThreshold.Text, 1000, maxThreshold);
             if (ERR == 0)  //正常
             {
