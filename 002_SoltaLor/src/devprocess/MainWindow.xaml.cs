@@ -917,7 +917,7 @@ namespace RenvaZo
                 }
 
                 Thread.Sleep(200);
-            } while (!flag);
+            } while (tUsbType != 0x11);
 
             OutputDebugString("v2:pulloutE");
 
