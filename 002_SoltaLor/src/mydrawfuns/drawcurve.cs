@@ -210,6 +210,10 @@ namespace RenvaZo
 
             //从这里实现我们的特定功能，根据输入的点集合画曲线
             PointCollection ptArray = m_Points;
+            if (ptArray == null)
+            {
+                return;
+            }
             m_DashPen.DashStyle = new DashStyle(new List<double>(){3, 6}, 2);
             m_XScale = Math.Abs(RenderSize.Width * 0.9 / (m_XMax - m_XMin));
             m_YScale = Math.Abs(RenderSize.Height * 0.9 / (m_YMax - m_YMin + 1));
@@ -230,14 +234,14 @@ namespace RenvaZo
                 Point pt0, pt1;
                 if (m_YMin >= 0.0)
                 {
-                    pt0 = new Point(ptArray[i].X * m_XScale, (ptArray[i].Y - offset) * m_YScale);
+                    pt0 = new Point((ptArray[i].X - m_XMin) * m_XScale, (ptArray[i].Y - offset) * m_YScale);
 
-                    pt1 = new Point(ptArray[i + 1].X * m_XScale, (ptArray[i + 1].Y - offset) * m_YScale);
+                    pt1 = new Point((ptArray[i + 1].X - m_XMin) * m_XScale, (ptArray[i + 1].Y - offset) * m_YScale);
                 }
                 else
                 {
-                    pt0 = new Point(ptArray[i].X * m_XScale, (ptArray[i].Y) * m_YScale + Math.Abs(m_YMin * m_YScale) + m_YScale);
-                    pt1 = new Point(ptArray[i + 1].X * m_XScale, (ptArray[i + 1].Y) * m_YScale + Math.Abs(m_YMin * m_YScale) + m_YScale);
+                    pt0 = new Point((ptArray[i].X - m_XMin) * m_XScale, (ptArray[i].Y) * m_YScale + Math.Abs(m_YMin * m_YScale) + m_YScale);
+                    pt1 = new Point((ptArray[i + 1].X - m_XMin) * m_XScale, (ptArray[i + 1].Y) * m_YScale + Math.Abs(m_YMin * m_YScale) + m_YScale);
                 }
 
                 DrawLine2(dc, pt0, pt1, true);   //绘制这条线
