@@ -78,7 +78,7 @@ namespace RenvaZo
                 for (int i = 0; i < dtSpeedCurve.Rows.Count; i++)
                 {
                     p0.X = double.Parse(dtSpeedCurve.Rows[i].ItemArray[0].ToString());
-                    p0.Y = int.Parse(dtSpeedCurve.Rows[i].ItemArray[1].ToString());
+                    p0.Y = double.Parse(dtSpeedCurve.Rows[i].ItemArray[1].ToString());
                     spPoints.Add(p0);
                 }
 
@@ -960,7 +960,15 @@ namespace RenvaZo
 
             CalcParams(srcBuf, 0x00, srcBuf.Length);
 
-            System.IO.File.Copy(binFileTemp, binFile);
+            try
+            {
+                System.IO.File.Copy(binFileTemp, binFile);
+            }
+            catch (System.IO.IOException ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK);
+                return;
+            }
             bRet = MergeParam2BinFile(srcBuf, binFile, StartAddr, param_len);
             if (bRet == true)
             {
