@@ -1,920 +1,871 @@
 using System;
-using System.Windows;
-using System.Windows.Controls;
-
-using System.IO.Ports;
-using System.IO;
-using System.Text;
-using System.Runtime.InteropServices;
-
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.IO.Ports;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
-using System.Windows.Threading;
-
-using System.Windows.Interop;
+using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Media;
-
-
+using System.Windows.Threading;
+using System.Xml;
+using Prod_SyteTro;
+using Prod_SyteTro.Properties;
 using Microsoft.Win32;
+using UserControl = System.Windows.Controls.UserControl;
 
 namespace Prod_SyteTro
 {
     /// <summary>
-    /// Interaction logic for MainWindow.xaml
+    /// MainWindow.xaml 的交互逻辑
     /// </summary>
-    public partial class MainWindow : Window
+    public partial class MainWindow : System.Windows.Window
     {
-    public int MatchBaudRate()
-    {
-            int iRetVal = 0;
-            int i = 0;
-            int wLoopCnt = 0;
-
-            i = cmbBox_BaudRate.SelectedIndex;
-            while (wLoopCnt < 6)
-            {
-                double dwBaudUsed = 0;
-                ushort wDiv = 0;
-
-                m_byContinueSendFlag = 1;   //reset
-                cmbBox_BaudRate.SelectedIndex = i % cmbBox_BaudRate.Items.Count;
-                if (wLoopCnt != 0)
-                {
-                    m_bWaitClose = true;
-                    ComPort.BaudRate = Convert.ToInt32(cmbBox_BaudRate.SelectedValue);  //set new baud rate
-                    ComPort.DiscardOutBuffer();
-                    ComPort.DiscardInBuffer();
-                    m_bWaitClose = false;
-                }
-
-                //设定更改后波特率
-                dwBaudUsed = Convert.ToDouble(cmbBox_BaudRate.SelectedValue);
-                wDiv = (ushort)((1500000.0 / (double)(dwBaudUsed)) - 1);
-                iRetVal = SendCmdToHandShakeBootloader(1);// 发送握手指令
-                if ((m_byContinueSendFlag == 0) || (ckBox_MatchBaudRateAuto.IsChecked == false))
-                {
-                    break;
-                }
-                i++;
-                wLoopCnt++;
-            }
-            return iRetVal;
-    }
-
-    private void GetPorts()
-    {
-        byte byCnt = 0;
-        comList.Clear();
-        cmbBox_ComPorts.DisplayMemberPath = "com1";
-        cmbBox_ComPorts.ItemsSource = null;
-        ports = new string[System.IO.Ports.SerialPort.GetPortNames().Length];
-        ports = System.IO.Ports.SerialPort.GetPortNames();
-        if (ports.Length>0)
+        [System.Runtime.InteropServices.DllImport("kernel32.dll", EntryPoint = "OutputDebugString", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
+        public static extern void OutputDebugString(string message);
+        const byte FRAME_HEAD1 = 0x46;
+        const byte FRAME_HEAD2 = 0x54;
+        const byte EBIKE_BUF_SIZE = 128;
+        const byte EBIKE_DATA_SIZE = 78;
+        private Setting1UC m_ucSetting1 = null;
+        private Setting2UC m_ucSetting2 = null;
+        private Setting3UC m_ucReadParam = null; 
+        private WriteUC m_ucWrite = null;
+        private EBikeUC m_ucEBike = null;
+        private EBikeUC2 m_ucEBike2 = null;
+        private EBikeUC3 m_ucEBike3 = null;
+        private FileScriptParser commonConfigSetting { get; set; }
+        public ParamStructureDef m_sParamCfg = new ParamStructureDef();
+        private BootloaderParam m_csBtldrParam = new BootloaderParam(50);
+        public AdvancedDlg m_isw = null;
+        private WindowSpecialCmd m_SpecialCmdWindow = null;
+        public ushort m_wBasicWriteAddr02 = 0x0100; //write basic param start from this address for 06 command
+        private static ushort m_wBufSize = 1024;
+        private byte[] m_bySendBuffer = new byte[m_wBufSize];
+        private byte[] m_byReceBuffer = new byte[m_wBufSize];
+        private bool m_bPortIsOpen;
+        private byte m_byCrc8Val;
+        private UInt16 m_wCrc16Val;
+        private byte m_byContinueSendFlag = 1;
+        private byte m_byRetryWriteTimes = 0x00;
+        private byte m_byWriteChannel = 0;
+        private byte m_byDevConnected = 0;
+        private byte m_byProgramStatus = 0;  //0 program not end or not ready, 1 program end ok, 2 program end failed
+        private UInt32 m_dwBootloaderVer = 0;
+        private UInt32 m_dwChipID = 0;
+        private byte m_bySetBaudRate = 0; //0 not change, 1 4800, 2 9600
+        private bool m_bSendSrcFromSetFlag = false;
+        private string m_strCurrPort;
+        private UInt16 m_wTgtMainBlockCrc16 = 0;
+        private UInt16 m_wFlashAddr = 0;
+        private bool m_bLoopReadFlag = false;
+        private byte SMBUS_PEC_ERROR = 0x01;
+        private byte SMBUS_PEC_SUCCESS = 0x00;
+        private int m_i32BaudRateTmp = 9600;
+        private bool m_bPauseSendThread = false;
+        private byte[] m_byReadParamBuf = new byte[14];
+        private byte m_byCurrTabIndex = 0;
+        private byte m_byEditLast2thSector = 0;
+        public byte m_byEditLast2thSecSucc = 0;
+        private string[] ports = null;
+        private bool m_bAddSerialNumber = false;
+        private bool m_bOnlyWriteSN = false;
+        private object m_ObjMonitor = new object();
+        private System.IO.Ports.SerialPort ComPort = new System.IO.Ports.SerialPort();
+        private IList<customer> comList = new List<customer>();
+        private static Thread _ComSend;
+        private bool m_bListening = false;
+        private bool m_bWaitClose = false;
+        private bool recStaus = true;
+        private DispatcherTimer SendAutoTick = new DispatcherTimer();
+        private Queue recQueue = new Queue();
+        private Queue recQueueAll = new Queue();
+        private List<byte> m_recList = new List<byte>();
+        public struct customer
         {
-
-            for (int i = 0; i < ports.Length; i++)
-            {
-                
-                comList.Add(new customer() { com = ports[i] });
-                string str = ports[i].ToString();
-                if(str.Equals(m_strCurrPort))
-                {
-                    byCnt = 1;
-                }
-            }
-
-
-            cmbBox_ComPorts.ItemsSource = comList;
-            cmbBox_ComPorts.DisplayMemberPath = "com";
-            cmbBox_ComPorts.SelectedValuePath = "com";
-            if (byCnt == 1)
-            {
-                cmbBox_ComPorts.SelectedValue = m_strCurrPort;
-            }
-            else
-                cmbBox_ComPorts.SelectedValue = ports[0];
+            public string com { get; set; }
         }
-    }
+        SendSetStr SendSet = new SendSetStr();
+        private ushort m_wCmdID = 0;
+        private List<byte[]> m_SpecCmdList = new List<byte[]>();
+        private byte m_SpecCmdEnFlag = 0x01;
+        private ushort m_wSecSize = 128;
+        private byte m_bySTAS = 0;
+        private byte m_byENDS = 127;
+        private int i32Flag = 0;
+        public const int WM_DEVICE_CHANGE = 0x219;// 设备改变     
+        private const int DBT_DEVICEARRIVAL = 0x8000; //有新的设备
+        private const int DBT_DEVICEREMOVECOMPLETE = 0x8004; //设备删除
+        private double m_dTmp = 0;
+        private UInt16 m_wTmp = 0;
+        public const UInt16 CRC_SEED = 0xffff;//16位CRC校验值
+        public const UInt16 POLY16 = 0x1021;
+        public const int MAX_EFUSE_NUM = 1024;//增加--缓存小于帧长度，掉数据
+        public const int MAX_REG_NUM = 384;
+        public const ushort MAX_BUF_SIZE = 1024;
+        private S_PreReg m_sPreReg = new S_PreReg();
+        private string m_strUserFilePath = "";
+        public byte[] m_byReadEfuseArr = new byte[MAX_EFUSE_NUM];
+        private byte m_byDataReverse = 0;
 
-        #region 窗口事件
-        public void InitControlEvent()
+        bool m_bSaveLogFlag = false;
+
+        public MainWindow()
         {
-            this.SourceInitialized += new EventHandler(win_SourceInitialized);
+            InitializeComponent();
+            InitControlEvent();
+            
+            m_sPreReg.byRegisterNum = 32;
+            m_sPreReg.adwRegAdd = new UInt16[MAX_REG_NUM];
+            m_sPreReg.adwRegVal = new UInt16[MAX_REG_NUM];
+            myTopTalCtrl.AddHandler(UIElement.KeyDownEvent,new RoutedEventHandler(TextBoxKeyDown));
+            myTopTalCtrl.AddHandler(System.Windows.Controls.Primitives.ButtonBase.ClickEvent, new RoutedEventHandler(ButtonClicked));
         }
-        #endregion
 
-        #region 开启串口及相关显示/关闭事件
-
-        private void win_SourceInitialized(object sender, EventArgs e)
+        private void TextBoxKeyDown(object sender,RoutedEventArgs e)
         {
-            var source = PresentationSource.FromVisual((Visual)this) as HwndSource;
-
-            if (source != null)
-            {
-                source.AddHook(new HwndSourceHook(WndProc));
-            }
         }
 
         /// <summary>
-        /// 窗体的事件处理函数
+        /// 用于报告EEPROM存储区最后2 sectors数据是否存在异常位置
         /// </summary>
-        /// <param name="hwnd">处理的窗体句柄</param>
-        /// <param name="msg">处理窗体的Windows消息</param>
-        /// <param name="wParam">Windows消息的wParam字段</param>
-        /// <param name="lParam">Windows消息的lParam字段</param>
-        /// <param name="handled">如果由该处理函数参数设置为true，则不会再调用其他的处理函数</param>
-        /// <returns></returns>
-        protected virtual IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+        private void ButtonClicked(object sender,RoutedEventArgs e)
         {
-            try
+            if(m_byEditLast2thSecSucc == 2)
             {
-               
-                    if (WM_DEVICE_CHANGE == msg)
-                    {
-                        int iParam = wParam.ToInt32();
-                        OutputDebugString(iParam.ToString());
-                        i32Flag = 0;
-                        switch (iParam)
-                        {
-                            case 0x8000:
-                                DriveInfo[] s = DriveInfo.GetDrives();
-                                foreach (DriveInfo drive in s)
-                                {
-                                    if (drive.DriveType == DriveType.Removable)
-                                    {
-                                        i32Flag = 1;
-                                        break;
-
-                                    }
-                                }
-
-                                
-                                break;
-                            case 0x8004:
-                                i32Flag = 2;
-                                break;
-                            
-                        }
-
-                        GetPorts();
-                    }
-               
+                FCOLFanRDVer_Window fCOLFanRDVer_Window = new FCOLFanRDVer_Window();
+                fCOLFanRDVer_Window.Show();
+                m_byEditLast2thSecSucc = 0;
             }
-            catch (Exception exc)
-            {
-                MessageBox.Show(exc.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
-            }
-            return IntPtr.Zero;
         }
-        private void SetAfterOpen()
+        #region Window Loaded and InitControl
+        private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            btn_OpenClosePort.Content = "Close Port";
-            elps_OpenPortStatus.Fill = new SolidColorBrush(Colors.LightGreen);
-            m_bPortIsOpen = true;
-            m_bWaitClose = false;
+            commonConfigSetting = new FileScriptParser();
 
-            cmbBox_ComPorts.IsEnabled = false;
-            cmbBox_BaudRate.IsEnabled = false;
-            ckBox_MatchBaudRateAuto.IsEnabled = false;
-            ckBox_ResetBaudRate.IsEnabled = true;
-        }
-
-        private void SetAfterClose()
-        {
-            btn_OpenClosePort.Content = "Open Port";
-            elps_OpenPortStatus.Fill = new SolidColorBrush(Colors.Gray);
             m_bPortIsOpen = false;
-            cmbBox_ComPorts.IsEnabled = true;
-            cmbBox_BaudRate.IsEnabled = true;
-            ckBox_MatchBaudRateAuto.IsEnabled = true;
-            ckBox_ResetBaudRate.IsChecked = false;
-            ckBox_ResetBaudRate.IsEnabled = false;
+            m_byCrc8Val = 0;
+            m_wCrc16Val = 0;
+
+            m_isw = new AdvancedDlg();
+
+            InitChipType();
+            InitSerialPort();
+            InitTabCtrl(GetChipType());
+            InitDownloadTabCtrl();
+            InitContentCtrl();
+            InitUIConfig();
+            InitParams();
+            EnableDebugDownloadPage();
+            ComPort.ReadTimeout = 8000;
+            ComPort.WriteTimeout = 8000;
+            ComPort.ReadBufferSize = MAX_EFUSE_NUM;
+            ComPort.WriteBufferSize = MAX_EFUSE_NUM;
+
+            ComPort.DataReceived += new SerialDataReceivedEventHandler(ComReceive);
+            Thread ComRecThread = new Thread(ComRec);
+            ComRecThread.Start();
         }
 
-        private void SetComLose()
+        public void InitSerialPort()
         {
-            
-              m_bWaitClose = true;
-            while (m_bListening)
-              {
-                  DispatcherHelper.DoEvents();
-              }
-            MessageBox.Show("Port Losed.", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
-            m_bWaitClose = false;
-            GetPorts();
-            SetAfterClose();
+            InitComPort();
+            InitBaudRate();
+            InitDataBits();
+            InitParity();
+            InitStopBits();
         }
 
-
-        private void ComReceive(object sender, SerialDataReceivedEventArgs e)
+        public void InitComPort()
         {
-            if (m_bWaitClose) return;
-            Thread.Sleep(20);
-            if (recStaus)
+            ports = System.IO.Ports.SerialPort.GetPortNames(); //获取串口名称字符串数组
+            if (ports.Length > 0)
             {
-                try
+                for (int i = 0; i < ports.Length; i++)
                 {
+                    comList.Add(new customer { com = ports[i] });
+                }
+                cmbBox_ComPorts.ItemsSource = comList;
+                cmbBox_ComPorts.DisplayMemberPath = "com";//显示路径
+                cmbBox_ComPorts.SelectedValuePath = "com"; //选中值路径
+                cmbBox_ComPorts.SelectedValue = ports[0];  //默认选中第一个
+            }
+        }
 
-                    if (((m_wCmdID >> 8) & 1) == 1)
+        public void InitBaudRate()
+        {
+            cmbBox_BaudRate.Items.Add(110);
+            cmbBox_BaudRate.Items.Add(300);
+            cmbBox_BaudRate.Items.Add(600);
+            cmbBox_BaudRate.Items.Add(1200);
+            cmbBox_BaudRate.Items.Add(2400);
+            cmbBox_BaudRate.Items.Add(4800);
+            cmbBox_BaudRate.Items.Add(9600);
+            cmbBox_BaudRate.Items.Add(14400);
+            cmbBox_BaudRate.Items.Add(19200);
+            cmbBox_BaudRate.Items.Add(38400);
+            cmbBox_BaudRate.Items.Add(57600);
+            cmbBox_BaudRate.Items.Add(115200);
+            cmbBox_BaudRate.SelectedValue = 9600;
+        }
+
+        public void InitDataBits()
+        {
+            ComPort.DataBits = 8;
+        }
+
+        public void InitParity()
+        {
+            ComPort.Parity = System.IO.Ports.Parity.None;
+        }
+
+        public void InitStopBits()
+        {
+            ComPort.StopBits = System.IO.Ports.StopBits.One;
+        }
+
+        private bool InitUIConfig()
+        {
+            string strFilePath;
+            int result = 0;
+
+            //先尝试加载用户编辑的选项文件
+            strFilePath = Environment.CurrentDirectory + "\\UserConfigFile\\" + "FTSampleConfig.pfd";
+            if (File.Exists(strFilePath))
+            {
+                result = OpenSpecifyConfig(strFilePath);
+                if (result != 0)
+                {
+                    result = LoadDefaultConfig(null);
+                    if (0 != result)
                     {
-                        byte i = m_sParamCfg.m_sFstartOfUart.byDataLen;
-                        int iCnt = ComPort.BytesToRead-6;
-                        OutputDebugString("BTR:"+ComPort.BytesToRead+", DL:"+ m_sParamCfg.m_sFstartOfUart.byDataLen);
-                        if (iCnt != i) return;
-                    }
-
-                 
-                    byte[] rec = new byte[ComPort.BytesToRead];
-                    ComPort.Read(rec, 0, rec.Length);
-                    recQueue.Enqueue(rec);
-                    ComRec();
-
-                }
-                catch
-                {
-                    Action action = delegate ()
-                    {
-                        if (!ComPort.IsOpen) { SetComLose(); }
-                        else { MessageBox.Show("Unable to receive data.", "Error", MessageBoxButton.OK, MessageBoxImage.Error); }
-                    };
-                    UIAction(action);
-                }
-            }
-        }
-
-        private void ComRec()
-        {
-            
-            
-            if (recQueue.Count > 0)
-            {
-                byte[] rece = (byte[])recQueue.Dequeue();
-                byte[] temp = (byte[])rece.Clone();
-
-                if (!(rece.Length > 0)) return;
-
-                int iRetVal = 0;
-
-                lock (m_ObjMonitor)
-                {
-                    Monitor.Pulse(m_ObjMonitor);
-
-                    iRetVal = CheckIfRecvDebugCmdSignal(rece, (ushort)rece.Length);
-                    iRetVal = CheckIfRecvDownloadCmdFeedback(rece,(ushort)rece.Length);
-                    iRetVal = CheckIfRecvDevConnection(rece, (ushort)rece.Length);
-                    CheckIfRecvReadParamBack(rece, (ushort)rece.Length);
-                    CheckIfRecvEBikeWCmdStatus(rece, (ushort)rece.Length);
-                    CheckIfRecvEBikeRCmdStatus(rece,(ushort)rece.Length);
-
-                    recQueueAll.Enqueue(temp);
-
-                    iRetVal = SaveLogIfOversize(recQueueAll, recQueueAll.Count);
-                    if (iRetVal != 0)
-                    {
-                        recQueueAll.Enqueue(temp);
-                    }
-
-                    Action action1 = delegate ()
-                    {
-                        ShowRecvData(rece);
-                    };
-                    UIAction(action1);
-
-
-                    Monitor.Wait(m_ObjMonitor, 5);
-                }
-            }
-            else
-                Thread.Sleep(100);
-        }
-
- 
-
-        public int CheckIfRecvDebugCmdSignal( byte[] byRecvBuf, ushort wBufSize)
-        {
-            int iRetVal = 0;
-            if (wBufSize != 7) return (1);
-            iRetVal = crc8(1, byRecvBuf, (ushort)(wBufSize - 1));
-            if (iRetVal != 0) return (1);
-
-            byte byFrameID = 0;
-
-            byte byUartDataMode = 0;
-            byte byReadFlag = 0;
-            ushort wDataAddr = 0;
-
-
-            byUartDataMode = m_sParamCfg.m_sFstartOfUart.byUartDataMode;
-            byReadFlag = m_sParamCfg.m_sFstartOfUart.byReadFlag;
-            wDataAddr = m_sParamCfg.m_sFstartOfUart.wDataAddr;
-
-            
-
-
-
-            byte byFrame0 = 0;
-            byte byAddrH = 0;
-            byte byAddrL = 0;
-
-            byFrame0 |= (byte)((byFrameID << 4) & 0x70);
-            byFrame0 |= (byte)((byUartDataMode << 1) & 0x0E);
-            byFrame0 |= (byte)((byReadFlag) & 0x01);
-
-            byAddrL = (byte)wDataAddr;
-            byAddrH = (byte)(wDataAddr >> 8);
-
-            if ((byRecvBuf[0] == 'F') && (byRecvBuf[1] == 'T') &&
-                (byRecvBuf[2] == byFrame0) && (byRecvBuf[3] == byAddrL) && (byRecvBuf[4] == byAddrH) &&
-                (byRecvBuf[5] == 'Y'))
-            {
-                m_byContinueSendFlag = 0;
-            }
-            else return(1);
-
-            return (iRetVal);
-
-        }
-        public int CheckIfRecvDownloadCmdFeedback( byte[] byRecvBuf, ushort wBufSize)
-        {
-            int iRetVal = 0;
-            if (wBufSize < 3) return (2);
-            if ((byRecvBuf[0] != 'F') || (byRecvBuf[1] != 'T')) return (2);
-            iRetVal = CheckCRC(byRecvBuf, 0x10);
-            if (iRetVal!=0)
-            { return (0x03);}
-            else
-            {
-                OutputDebugString("crc pass\r\n");
-                OutputDebugString("cmd: "+m_wCmdID.ToString("X2") + "\r\n");
-                OutputDebugString("b[2]="+byRecvBuf[2].ToString("X2") + "\r\n");
-                switch (m_wCmdID)
-                {
-                    case 0x0010:
-                        if ((wBufSize == 8) && (byRecvBuf[2] == 0x10))
-                        {
-                            iRetVal = CheckIfBaudRateSetCorrect(byRecvBuf, wBufSize);
-                        }
-                        break;
-                    case 0x0009:
-                        if ((wBufSize == 8) && (byRecvBuf[2] == 0x08) && (byRecvBuf[3] == 0x4E))
-                        {
-                            iRetVal = CheckIfRecvHandShakeBeforeWrite(byRecvBuf, wBufSize);
-                        }
-                        break;
-                    case 0x000A:
-                        if ((wBufSize == 8) && (byRecvBuf[2] == 0x08) && (byRecvBuf[3] == 0x50))
-                        {
-                            iRetVal = CheckIfRecvHandShakeBeforeWrite(byRecvBuf, wBufSize);
-                        }
-                        break;
-                    case 0x0039:
-                        if ((wBufSize == 15) && (byRecvBuf[2] == 0x39))
-                        {
-                            iRetVal = CheckIfRecvBootloaderVer(byRecvBuf, wBufSize);
-                        }
-                        break;
-                    case 0x0044:
-                        if ((wBufSize == 8) && (byRecvBuf[2] == 0x44))
-                        {
-                            iRetVal = CheckIfRecvProgramStatus(byRecvBuf, wBufSize);
-                        }
-                        break;
-                    case 0x0019:
-                        if ((wBufSize == 9) && (byRecvBuf[2] == 0x19) && (byRecvBuf[3] == 0x43))
-                        {
-                            iRetVal = CheckIfRecvMainBlockCrc16(byRecvBuf, wBufSize);
-                        }
-                        break;
-                    default:
-                        break;
-                }
-                return (iRetVal);
-            }
-        }
-
-
-        public int CheckCRC( byte[] byBuf, byte byMode)
-        {
-            int iRetVal = 0;
-            int iLen = 0;
-            ushort wCrcHighChar = 0;
-            ushort wCrcLowChar = 0;
-
-            iLen = byBuf.Length;
-
-
-            if (byMode == 0x10)
-            {
-                if (iLen < 3) return (1);
-                wCrcHighChar = (ushort)(byBuf[iLen - 2] << 8);
-                wCrcHighChar |= byBuf[iLen - 1];
-
-                wCrcLowChar = crc16(byBuf, (iLen - 2));
-            }
-            else if (byMode == 0x08)
-            {
-                if (byBuf.Length < 2) return (1);
-                wCrcHighChar = (ushort)(byBuf[iLen - 1] & 0xFF);
-
-                wCrcLowChar = crc8(byBuf, 0, (iLen - 1));
-                
-
-            }
-            if (wCrcHighChar != wCrcLowChar) iRetVal = 1;
-
-            return (iRetVal);
-        }
-        public int CheckIfRecvBootloaderVer( byte[] byRecvBuf, ushort wBufSize)
-        {
-            int iRetVal = 0;
-            int i = 0;
-
-            if ((byRecvBuf[3] != 'B') || (byRecvBuf[4] != 'L')) return (1);
-
-            m_byContinueSendFlag = 0;
-
-            for (i = 0; i < 4; i++)
-            {
-                m_dwBootloaderVer |= (uint)(byRecvBuf[5 + i] << (8 * (3 - i)));
-            }
-
-            uint dwChipID = 0;
-            for (i = 0; i < 4; i++)
-            {
-                dwChipID |= (uint)(byRecvBuf[9 + i] << (8 * (3 - i)));
-            }
-            m_dwChipID = dwChipID;
-
-            return (iRetVal);
-        }
-        public int CheckIfBaudRateSetCorrect( byte[] byRecvBuf, ushort wBufSize)
-        {
-            int iRetVal = 0;
-           
-            if ((byRecvBuf[3] != 0x00) || (byRecvBuf[4] != 0x9A)|| (byRecvBuf[5] != 0x06)) return (1);
-
-            m_byContinueSendFlag = 0;
-
-            return (iRetVal);
-        }
-
-
-        public int CheckIfRecvProgramStatus( byte[] byRecvBuf, ushort wBufSize)
-        {
-            int iRetVal = 0;
-            byte byAddlAddr;
-            byte byAddrHAddr;
-            byAddlAddr = (byte)(m_wFlashAddr);
-            byAddrHAddr = (byte)(m_wFlashAddr >> 8);
-            if (byRecvBuf[3] != byAddlAddr || byRecvBuf[4] != byAddrHAddr || byRecvBuf[5] != 0x06) return (1);
-
-            m_byContinueSendFlag = 0;
-            m_byProgramStatus = byRecvBuf[5];
-
-            return (iRetVal);
-        }
-        public int CheckIfProgramFinish( byte[] byRecvBuf, ushort wBufSize)
-        {
-            int iRetVal = 0;
-            if (wBufSize != 7) return (1);
-            iRetVal = crc8(1, byRecvBuf, (ushort)(wBufSize - 1));
-            if (iRetVal != 0) return (1);
-
-            if ((byRecvBuf[0] == 'F') && (byRecvBuf[1] == 'T') &&
-                (byRecvBuf[2] == 0x04) && (byRecvBuf[3] == 0x00) && (byRecvBuf[4] == 0x00) &&
-                (byRecvBuf[5] == 0x06) && (byRecvBuf[6] == 0xBF))
-            {
-                m_byContinueSendFlag = 0;
-            }
-            else return (1);
-
-            return (iRetVal);
-        }
-        public int CheckIfRecvMainBlockCrc16( byte[] byRecvBuf, ushort wBufSize)
-        {
-            int iRetVal = 0;
-            m_byContinueSendFlag = 0;
-            m_wTgtMainBlockCrc16 = byRecvBuf[5];
-            m_wTgtMainBlockCrc16 |= (ushort)(byRecvBuf[6] << 8);
-
-        
-            return (iRetVal);
-        }
-        public int CheckIfRecvChipIDStatus( byte[] byRecvBuf, ushort wBufSize)
-        {
-            int iRetVal = 0;
-
-          
-
-            return (iRetVal);
-        }
-        public int CheckIfRecvHandShakeBeforeWrite( byte[] byRecvBuf, ushort wBufSize)
-        {
-            int iRetVal = 0;
-            if (byRecvBuf[5] != 0x06) return (1);
-
-            m_byContinueSendFlag = 0;
-
-            return (iRetVal);
-        }
-        public int CheckIfRecvDevConnection(byte[] byRecvBuf, ushort wBufSize)
-        {
-            int iRetVal = 0;
-            OutputDebugString("bsize:"+ wBufSize.ToString());
-            if (wBufSize != 8) return (1);
-            m_byDevConnected = 0;
-
-            byte crc = crc8(byRecvBuf, 0, (ushort)(wBufSize - 1));
-            if ((iRetVal != 0) || (crc != 9)) return (1);
-
-            if ((byRecvBuf[0] == 'F') && (byRecvBuf[1] == 'T') && (byRecvBuf[5] == 'S') && (byRecvBuf[6] == 'h'))
-            {
-                m_byDevConnected = 1;
-                m_byContinueSendFlag = 0;
-            }
-            else return (1);
-
-            return (iRetVal);
-        }
-        public int CheckIfRecvReadParamBack( byte[] byRecvBuf, ushort wBufSize)
-        {
-            int iRetVal = 0;
-            if (wBufSize != 8) return (1);
-            iRetVal = crc8(1, byRecvBuf, (ushort)(wBufSize - 1));
-            if (iRetVal != 0) return (1);
-
-
-
-            if ((byRecvBuf[0] == 'F') && (byRecvBuf[1] == 'T'))
-            {
-                byte byFrameID = 0;
-
-                EBIKE_DATA17 unDataAddr = new EBIKE_DATA17();
-                unDataAddr.wDataAddr = byRecvBuf[3];
-                unDataAddr.wDataAddr |= (ushort)(byRecvBuf[4] << 8);
-
-                if (unDataAddr.wDataAddr != m_sParamCfg.m_sFstartOfUart.wDataAddr)
-                {
-                    return 1;
-                }
-
-                if( (unDataAddr.wDataAddr >= 0x700 && unDataAddr.wDataAddr <= 0x7FF) 
-                    || (unDataAddr.wDataAddr >= 0x160 && unDataAddr.wDataAddr <= 0x1FF))
-                {
-                    byFrameID = 0;
-                    byFrameID = (byte)(byRecvBuf[2] & 0x70);
-                    if (byFrameID == 0x10)
-                    {
-                        Data12Va data12Va = new Data12Va();
-                        data12Va.un = unDataAddr;
-                        data12Va.eb = this;
-                        data12Va.i16Data = 0;
-                        //这个数据高位在前
-                        data12Va.i16Data = byRecvBuf[6];
-                        data12Va.i16Data |= (short)((short)((short)byRecvBuf[5] << 8));
-                        Action action1 = new Action(data12Va.SetEditBox);
-                        UIAction(action1);
-                    }
-
-                    m_byContinueSendFlag = 0;
-                }
-               
-            }
-            return (iRetVal);        
-        }
-        public int CheckIfRecvEBikeWCmdStatus( byte[] byRecvBuf, ushort wBufSize)
-        {
-            int iRetVal = 0;
-            if (((m_wCmdID>>8)&0xFF) != 0x11)
-            {
-                return -1;
-            }
-
-            OutputDebugString("RW");
-        
-
-            iRetVal = crc8(1, byRecvBuf, (ushort)(wBufSize - 1));
-            if (iRetVal != 0) return (1);
-            if ((byRecvBuf[0] != 'F') || (byRecvBuf[1] != 'T')) return (2);
-            if ((byRecvBuf[2] == 0x32) || (byRecvBuf[2] == 0x22) || (byRecvBuf[2] == 0x12) || (byRecvBuf[2] == 0x02) ||
-                (byRecvBuf[2] == 0x34) || (byRecvBuf[2] == 0x24) || (byRecvBuf[2] == 0x14) || (byRecvBuf[2] == 0x04))        //16位写
-            {
-                m_byContinueSendFlag = 0;
-            }
-            else iRetVal = 3;
-
-            return (iRetVal);
-        }
-        public int CheckIfRecvEBikeRCmdStatus( byte[] byRecvBuf, ushort wBufSize)
-        {
-            int iRetVal = 0;
-            if (((m_wCmdID>>8)&0xFF) != 0x01)
-            {
-                return -1;
-            }
-            OutputDebugString("RR");
-            iRetVal = crc8(1, byRecvBuf, (ushort)(wBufSize - 1));
-            if (iRetVal != 0) return (1);
-
-            byte byByteLen = 0;
-            byte byUartDataMode = 0;
-            byte byReadFlag = 0;
-            ushort wDataAddr = 0;
-
-            switch (m_sParamCfg.m_sFstartOfUart.byDataLen)
-            {
-                case 1:
-                    byByteLen = 0;
-                    break;
-                case 2:
-                    byByteLen = 1;
-                    break;
-                case 4:
-                    byByteLen = 2;
-                    break;
-                case 8:
-                default:
-                    byByteLen = 3;
-                    break;
-            }
-            byUartDataMode = m_sParamCfg.m_sFstartOfUart.byUartDataMode;
-            byReadFlag = m_sParamCfg.m_sFstartOfUart.byReadFlag;
-            wDataAddr = m_sParamCfg.m_sFstartOfUart.wDataAddr;
-
-
-
-            byte byFrame0 = 0;
-            byte byAddrH = 0;
-            byte byAddrL = 0;
-
-            byFrame0 |= (byte)((byByteLen << 4) & 0x70);
-            byFrame0 |= (byte)((byUartDataMode << 1) & 0x0E);
-            byFrame0 |= (byte)((byReadFlag) & 0x01);
-
-            byAddrH = (byte)(wDataAddr >> 8);
-            byAddrL = (byte)wDataAddr;
-
-            if ((byRecvBuf[0] == 'F') && (byRecvBuf[1] == 'T') &&
-                (byRecvBuf[2] == byFrame0) && (byRecvBuf[3] == byAddrH) && (byRecvBuf[4] == byAddrL))
-            {
-                m_byContinueSendFlag = 0;
-                OutputDebugString("RecF:"+ m_byContinueSendFlag);
-                switch (m_wCmdID)
-                {
-                    case 0x103:
-                        SetReadParam(byRecvBuf, wDataAddr, (byRecvBuf.Length - 6));
-                        break;
-                    case 0x101:
-                    case 0x102:
-                        ReflashRecvBuf(byRecvBuf, wDataAddr, byRecvBuf.Length);
-                        break;
-                    default:
-                        break;
-                }
-
-            }
-            else return (1);
-            return (iRetVal);
-        }
-        public void SetReadParam( byte[] byBuf, ushort wAddr, int dataLen)
-        {
-            if ((dataLen <= 0) || (byBuf.Length < (dataLen + 6))) return;
-            byte[] data = new byte[dataLen];
-            for (int i = 0; i < dataLen; i++)
-            {
-                data[i] = byBuf[5 + i];
-            }
-
-            m_ucEBike3.SetParams(data, wAddr,dataLen);
-        }
-        public void ReflashRecvBuf( byte[] byBuf, ushort wAddr, int dataLen)
-        {
-            if ((dataLen <= 0) || (byBuf.Length < dataLen)) return;
-            int i = 0;
-
-            for (i = 0; i < dataLen; i++)
-            {
-                m_byReceBuffer[i] = byBuf[i];
-            }
-            if (byBuf.Length < 13) return;
-
-            string strTemp = string.Format("02addr:0x{0:X4}, data:{1:X2} {2:X2} {3:X2} {4:X2} {5:X2} {6:X2} {7:X2} {8:X2}", wAddr, byBuf[5], byBuf[6], byBuf[7], byBuf[8], byBuf[9], byBuf[10], byBuf[11], byBuf[12]);
-            OutputDebugString(strTemp);
-            strTemp = string.Format("01addr:0x{0:X4}, data:{1:X2} {2:X2} {3:X2} {4:X2} {5:X2} {6:X2} {7:X2} {8:X2}", wAddr, m_byReceBuffer[5], m_byReceBuffer[6], m_byReceBuffer[7], m_byReceBuffer[8], m_byReceBuffer[9], m_byReceBuffer[10], m_byReceBuffer[11], m_byReceBuffer[12]);
-            OutputDebugString(strTemp);
-        }
-        #endregion 挂载反馈解析事件
-       
-
-
-        private void UIAction(Action action)
-        {
-    
-            //post Update UI Code
-            System.Threading.SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext(System.Windows.Application.Current.Dispatcher));
-            System.Threading.SynchronizationContext.Current.Post(_ =>
-            {
-                action();
-
-            }, null);
-
-        }
-        public int SaveLogIfOversize(Queue queueAll, int iCount)
-        {
-            int iRetVal = 0;
-            int i=0;
-            if (iCount > 100000)
-            {
-                string now = string.Format("{0:MMdd_HHmmss}",DateTime.Now);
-
-                string filePath = AppDomain.CurrentDomain.BaseDirectory + "Log\\" + "AutoSave_"+now+".bin";
-                Directory.CreateDirectory(Path.GetDirectoryName(filePath));
-                FileStream fileStream = new FileStream(filePath, FileMode.OpenOrCreate);
-                BinaryWriter writer = new BinaryWriter(fileStream);
-
-                foreach (var s in queueAll)
-                {
-                    if (i < 100000)
-                    { 
-                        byte[] a = (byte[])s;
-                        writer.Write(a);
-                    }
-                 
-                }
-                writer.Close();
-                fileStream.Close();
-                queueAll.Clear();
-                iRetVal = 1;
-            }
-
-            return (iRetVal);
-        }
-
-        public void ChangeNullToSpace( byte[] byBuf)
-        {
-            for (int i = 0; i < byBuf.Length; i++)
-            {
-                if (byBuf[i] == 0) byBuf[i] = 0x20;
-            }
-        }
-
-        private void btn_SendData_Click(object sender, RoutedEventArgs e)
-        {
-        
-            Send();
-        }
-
-        private void btn_Send_Click(object sender, RoutedEventArgs e)
-        {
-
-
-            Send();
-     
-        }
-        private void Send()
-        {
-
-            if (!ComPort.IsOpen)
-            {
-                MessageBox.Show("Please open port.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
-                return;
-            }
-            if (Sending)
-            { return; }
-            _ComSend = new Thread(new ParameterizedThreadStart(ComSend));
-            SendSet.SendSetMode = true;
-            SendSet.SendSrcSt = false;
-            SendSet.SendSetData = txtBox_Send.Text;
-            _ComSend.Start(SendSet);
-        }
-
-        private void ComSend(object obj)
-        {
-            lock (this)
-            {
-                Sending = true;
-                byte[] byTotalBuf = null;
-                string str = SendSet.SendSetData;
-                if (SendSet.SendSetMode == true)
-                {
-                    //按十六进制发送
-                    try
-                    {
-                        if (SendSet.SendSrcSt == false)
-                        {
-                            str = str.Replace(" ", "");
-                            str = str.Replace("\r", "");
-                            str = str.Replace("\n", "");
-                        }
-
-                        if (str.Length % 2 != 0)
-                        {
-                            string strAssist = str;
-                            str = strAssist.Substring(0, strAssist.Length - 1);
-                            str += "0";
-                            str += strAssist.Substring(strAssist.Length - 1, 1);
-                        }
-                        List<string> stringList = new List<string>();
-                        for (int i = 0; i < str.Length; i += 2)
-                        {
-                            stringList.Add(str.Substring(i, 2));
-                        }
-                        byTotalBuf = new byte[stringList.Count];
-                        for (int i = 0; i < stringList.Count; i++)
-                        {
-                            byTotalBuf[i] = (byte)Convert.ToInt32(stringList[i], 16);
-                        }
-
-                    }
-                    catch
-                    {
-                        Action action1 = delegate ()
-                         { MessageBox.Show("Please enter the correct hexadecimal data.", "Error", MessageBoxButton.OK, MessageBoxImage.Error); };
-                        UIAction(action1);
-                        Sending = false;
-                        _ComSend.Abort();
-                        return;
+                        return false;
                     }
                 }
                 else
                 {
-                    byTotalBuf = Encoding.Default.GetBytes(str);
-                }
-                try
-                {
-
-                    int iCnt = byTotalBuf.Length / 1000;
-
-                    for (int i = 0; i < iCnt; i++)
+                    byte byCurrChipType = 0;
+                    byte byMtType = 0;
+                    byCurrChipType = m_sParamCfg.m_sMotorParamCfg.byChipType;
+                    SetChipType(m_sParamCfg.m_sMotorParamCfg.byChipType);
+                    InitTabCtrl(byCurrChipType);
+                    if (byCurrChipType == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK1 || byCurrChipType == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK2)
                     {
-
-                        ComPort.Write(byTotalBuf, i * 1000, 1000);
-                        Action action1 = delegate ()
-                        {
-                        };
-                        UIAction(action1);
+                        cmbBox_MotorType.SelectedIndex =(int)m_sParamCfg.m_sMotorParamCfg.byMotorType;
+                        m_ucEBike.SetParams();
+                        m_ucEBike.UpdateParamsToUI();
+                        m_ucEBike2.SetParams();
+                        m_ucEBike2.UpdateParamsToUI();
+                        m_ucEBike3.UpdateParamsToUI();
                     }
-                    if (byTotalBuf.Length % 1000 != 0)
+                    else
                     {
-                        ComPort.Write(byTotalBuf, iCnt * 1000, byTotalBuf.Length % 1000);
-                        Action action1 = delegate ()
+                        m_ucSetting1.ClearUIContent();
+                        m_ucSetting2.ClearUIContent();
+                        m_ucReadParam.ClearUIContent();
+                        result = OpenSpecifyConfig(strFilePath);
+                        if (0 != result)
                         {
-                        };
-                        UIAction(action1);
+                            return false;
+                        }
+                        byMtType = m_sParamCfg.m_sMotorParamCfg.byMotorType;
+                        cmbBox_MotorType.SelectedIndex = (int)byMtType;
+                        m_ucSetting1.UpdateParaToUI();
+                        m_ucSetting1.UpdateUserConfigToUI();
+                        m_ucSetting2.UpdateParaToUI();
+                        m_ucSetting2.UpdateUserConfigToUI();
+                        m_ucReadParam.UpdateParaToUI();
+                        m_ucReadParam.UpdateUserConfigToUI();
                     }
-
                 }
-                catch
+            }
+            else  //如果用户没有编辑的选项文件，则加载默认选项
+            {
+                result = LoadDefaultConfig(null);
+                if (0 != result)
                 {
-                    Action action = delegate ()
-                    {
-                        if (!ComPort.IsOpen){ SetComLose(); }
-                        else
-                        { MessageBox.Show("Unable to send data.", "Error",MessageBoxButton.OK, MessageBoxImage.Error); }
-                    };
-                    UIAction(action);
+                    return false;
                 }
-                Sending = false;
-                _ComSend.Abort();
-
             }
 
+            return true;
+            
         }
 
-        private void btn_SendClear_Click(object sender, RoutedEventArgs e)
+        private int LoadDefaultConfig(string filePath)
         {
-            txtBox_Send.Clear();
+            string strFullPath;
+            int result = 0;
+
+            string strMtType = cmbBox_MotorType.SelectedItem as string;
+            if (filePath!=null && filePath != ""  && File.Exists(filePath))
+            {
+                strFullPath = filePath;
+            }
+            else
+            {
+                string strExePath = AppDomain.CurrentDomain.BaseDirectory + "UserConfigFile\\";
+                strFullPath = strExePath + "FTDefaultConfig_"+ strMtType +".pfd";
+            }
+            result = OpenSpecifyConfig(strFullPath);
+
+            if (0 != result)
+            {
+                return result;
+            }
+
+            byte byCurrChipType = m_sParamCfg.m_sMotorParamCfg.byChipType;
+            if (byCurrChipType == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK1 || byCurrChipType == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK2)
+            {
+                m_ucEBike.SetParams();
+                m_ucEBike.UpdateParamsToUI();
+                m_ucEBike2.SetParams();
+                m_ucEBike2.UpdateParamsToUI();
+                m_ucEBike3.UpdateParamsToUI();
+            }
+            else
+            {
+                m_ucSetting1.ClearUIContent();
+                m_ucSetting2.ClearUIContent();
+                result = OpenSpecifyConfig(strFullPath);
+                m_ucSetting1.UpdateParaToUI();
+                m_ucSetting1.UpdateUserConfigToUI();
+                m_ucSetting2.UpdateParaToUI();
+                m_ucSetting2.UpdateUserConfigToUI();
+                m_ucReadParam.UpdateParaToUI();
+                m_ucReadParam.UpdateUserConfigToUI();
+                m_isw.ClearUIContent();
+                m_isw.UpdateUserConfigToUI();
+            }
+            return result;
+        }
+      
+        private int InitTabCtrl(byte byBodySelectionIdx)
+        {
+            myTabCtrl.Items.Clear();
+
+            if (byBodySelectionIdx == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK1 || byBodySelectionIdx == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK2)
+            {
+                InitUserCtrl_EBike();
+                InitTabCtrl_EBike();
+            }
+            else
+            {
+                InitUserCtrl_MTxx();
+                InitTabCtrl_MTxx();
+            }
+
+            myTabCtrl.SelectedIndex = 0;
+
+            return 0;
         }
 
-        private void btn_ReceiveClear_Click(object sender, RoutedEventArgs e)
+        private void InitUserCtrl_MTxx()
         {
-            txtBox_Receive.Clear();
+            bool bTpFlag = false;
+            if (m_ucSetting1 == null)
+            {
+                m_ucSetting1 = new Setting1UC() { m_sParamCfg = m_sParamCfg };
+                bTpFlag = true;
+            }
+            else
+            {
+                m_ucSetting1.m_sParamCfg = m_sParamCfg;
+            }
+            if (m_ucSetting2 == null)
+            {
+                m_ucSetting2 = new Setting2UC() { m_sParamCfg = m_sParamCfg };
+                bTpFlag = true;
+            }
+            else
+            {
+                m_ucSetting2.m_sParamCfg = m_sParamCfg;
+            }
+            if (m_ucReadParam == null)
+            {
+                m_ucReadParam = new Setting3UC() { m_sParamCfg = m_sParamCfg };
+                bTpFlag = true;
+            }
+            else
+            {
+                m_ucReadParam.m_sParamCfg = m_sParamCfg;
+            }
+
+            if (bTpFlag == true)
+            {
+                //解决ui初始化时，ComboxBox里序号-1导致错误退出
+                string strExePath = System.AppDomain.CurrentDomain.BaseDirectory + "UserConfigFile\\";
+                string strFullPath = strExePath + "FTDefaultConfig_MT4028.pfd";
+                LoadDefaultConfig(strFullPath);
+            }
         }
 
-
-
-        public int CreateBinFile(string strBinFile)
+        private void InitUserCtrl_EBike()
         {
-            int iResult = 0;
-            byte[] byBuf = new byte[0x100];
-            ushort wCrc = 0;
-            byte byIndex = 0;
-            if (byIndex == 0)
+            bool bTpFlag = false;
+            if (m_ucEBike == null)
+            {
+                m_ucEBike = new EBikeUC() { m_sParamCfg = m_sParamCfg };
+                bTpFlag = true;
+            }
+            else
+            {
+                m_ucEBike.m_sParamCfg = m_sParamCfg;
+            }
+            if (m_ucEBike2 == null)
+            {
+                m_ucEBike2 = new EBikeUC2() { m_sParamCfg = m_sParamCfg };
+                bTpFlag = true;
+            }
+            else
+            {
+                m_ucEBike2.m_sParamCfg = m_sParamCfg;
+            }
+            if (m_ucEBike3 == null)
+            {
+                m_ucEBike3 = new EBikeUC3() { m_sParamCfg = m_sParamCfg };
+                bTpFlag = true;
+            }
+            else
+            {
+                m_ucEBike3.m_sParamCfg = m_sParamCfg;
+            }
+
+            if (bTpFlag == true)
+            {
+                //解决ui初始化时，ComboxBox里序号-1导致错误退出
+                string strExePath = System.AppDomain.CurrentDomain.BaseDirectory + "UserConfigFile\\";
+                string strFullPath = strExePath + "FTDefaultConfig_Scooter.pfd";
+                LoadDefaultConfig(strFullPath);
+            }
+        }
+
+        private void InitTabCtrl_MTxx()
+        {
+            TabItem ti1 = new TabItem();
+            ti1.Header = "Setting1";
+            var tem = m_ucSetting1.Parent;
+            if (tem != null)
+            {
+                tem.SetValue(ContentPresenter.ContentProperty, null);
+            }
+            ti1.Content = m_ucSetting1;
+            myTabCtrl.Items.Add(ti1);
+
+            TabItem ti2 = new TabItem();
+            ti2.Header = "Setting2";
+            tem = m_ucSetting2.Parent;
+            if (tem != null)
+            {
+                tem.SetValue(ContentPresenter.ContentProperty, null);
+            }
+            ti2.Content = m_ucSetting2;
+            myTabCtrl.Items.Add(ti2);
+
+            TabItem ti3 = new TabItem();
+            ti3.Header = "ReadParam";
+            tem = m_ucReadParam.Parent;
+            if (tem != null) tem.SetValue(ContentPresenter.ContentProperty, null);
+            ti3.Content = m_ucReadParam;
+            myTabCtrl.Items.Add(ti3);
+
+        }
+
+        private void InitTabCtrl_EBike()
+        {
+            TabItem ti1 = new TabItem();
+            ti1.Header = "Setting1";
+            var tem = m_ucEBike.Parent;
+            if (tem != null)
+            {
+                tem.SetValue(ContentPresenter.ContentProperty, null);
+            }
+            ti1.Content = m_ucEBike;
+            myTabCtrl.Items.Add(ti1);
+
+            TabItem ti2 = new TabItem();
+            ti2.Header = "Setting2";
+            tem = m_ucEBike2.Parent;
+            if (tem != null)
+            {
+                tem.SetValue(ContentPresenter.ContentProperty, null);
+            }
+            ti2.Content = m_ucEBike2;
+            myTabCtrl.Items.Add(ti2);
+
+            TabItem ti3 = new TabItem();
+            ti3.Header = "ReadParam";
+            tem = m_ucEBike3.Parent;
+            if (tem != null)
+            {
+                tem.SetValue(ContentPresenter.ContentProperty, null);
+            }
+            ti3.Content = m_ucEBike3;
+            myTabCtrl.Items.Add(ti3);
+
+        }
+
+        private void InitEBikeUC()
+        {
+            TabItem ti1 = new TabItem();
+            ti1.Header = "Setting1";
+            if (m_ucEBike == null)
+            {
+                m_ucEBike = new EBikeUC() { m_sParamCfg = m_sParamCfg };
+            }
+            else
+            {
+                m_ucEBike.m_sParamCfg = m_sParamCfg;
+            }
+            var tem = m_ucEBike.Parent;
+            if (tem != null)
+            {
+                tem.SetValue(ContentPresenter.ContentProperty, null);
+            }
+            ti1.Content = m_ucEBike;
+            myTabCtrl.Items.Add(ti1);
+
+            TabItem ti2 = new TabItem();
+            ti2.Header = "Setting2";
+            if (m_ucEBike2 == null)
+            {
+                m_ucEBike2 = new EBikeUC2() { m_sParamCfg = m_sParamCfg };
+            }
+            else
+            {
+                m_ucEBike2.m_sParamCfg = m_sParamCfg;
+            }
+            tem = m_ucEBike2.Parent;
+            if (tem != null)
+            {
+                tem.SetValue(ContentPresenter.ContentProperty, null);
+            }
+            ti2.Content = m_ucEBike2;
+            myTabCtrl.Items.Add(ti2);
+
+            TabItem ti3 = new TabItem();
+            ti3.Header = "ReadParam";
+            if (m_ucEBike3 == null)
+            {
+                m_ucEBike3 = new EBikeUC3() { m_sParamCfg = m_sParamCfg };
+            }
+            else
+            {
+                m_ucEBike3.m_sParamCfg = m_sParamCfg;
+            }
+            tem = m_ucEBike3.Parent;
+            if (tem != null)
+            {
+                tem.SetValue(ContentPresenter.ContentProperty, null);
+            }
+            ti3.Content = m_ucEBike3;
+            myTabCtrl.Items.Add(ti3);
+
+            myTabCtrl.SelectedIndex = 0;
+        }
+
+        private void InitDownloadTabCtrl()
+        {
+            TabItem ti1 = new TabItem();
+            ti1.Header = "Download";
+            ti1.Foreground = new SolidColorBrush(System.Windows.Media.Color.FromRgb(25, 127, 159)); //色号->RGB
+            if (m_ucWrite == null)
+            {
+                m_ucWrite = new WriteUC();
+            }
+            var tem = m_ucWrite.Parent;
+            if (tem != null)
+            {
+                tem.SetValue(ContentPresenter.ContentProperty, null);
+            }
+            ti1.Content = m_ucWrite;
+            myTopTalCtrl.Items.Add(ti1);
+        }
+
+        public void InitContentCtrl()
+        {
+        }
+
+        public void InitChipType()
+        {
+            cmbBox_MotorType.Items.Add("MT4028");
+            cmbBox_MotorType.Items.Add("MT4056_F");
+            cmbBox_MotorType.Items.Add("MT4056_R");
+            cmbBox_MotorType.Items.Add("MT6038");
+            cmbBox_MotorType.Items.Add("MT6056_F");
+            cmbBox_MotorType.Items.Add("MT6056_R");
+            cmbBox_MotorType.Items.Add("Scooter");
+            cmbBox_MotorType.Items.Add("eBike");
+
+            cmbBox_ChipType.Items.Add("FU68XX");
+            cmbBox_ChipType.Items.Add("FU6811");
+            cmbBox_ChipType.Items.Add("FU6812");
+            cmbBox_ChipType.Items.Add("FU6813");
+            cmbBox_ChipType.Items.Add("FU6832");
+            cmbBox_ChipType.Items.Add("FU5821");
+            cmbBox_ChipType.Items.Add("FUEBK1");
+            cmbBox_ChipType.Items.Add("FUEBK2");
+            cmbBox_ChipType.Items.Add("FU6815");
+
+            //下拉列表 默认选中
+            cmbBox_MotorType.SelectedIndex = 6;
+            cmbBox_ChipType.SelectedIndex = cmbBox_MotorType.SelectedIndex;
+            m_sParamCfg.m_sMotorParamCfg.byMotorType = (byte)cmbBox_MotorType.SelectedIndex;
+
+            string str = cmbBox_MotorType.SelectedItem as string;  //获取选中的项
+        }
+
+        private void EnableDebugDownloadPage()
+        {
+            byte byRdCmdEn = 0, bySetParamEn = 0;
+            int TabIndex = 0;
+            bool bRt = ParseDbgDloadEnFromIni(ref byRdCmdEn, ref bySetParamEn);
+
+            if (!bRt)
+            {
+                return;
+            }
+
+            TabIndex = myTopTalCtrl.Items.Count;
+            if (byRdCmdEn == 0)
+            {
+                tabItem_Debug.IsEnabled = false;
+                ckBox_WriteToFlash.IsEnabled = false;
+                btn_OnlyRead.IsEnabled = false;
+                btn_SendCWCCW.IsEnabled = false;
+                btn_StopMotor.IsEnabled = false;
+                btn_GenHFile.IsEnabled = false;
+                if (TabIndex > 1)  
+                    myTopTalCtrl.SelectedIndex = 1;
+            }
+            if (bySetParamEn == 0)
+            {
+                if (TabIndex > 1)  //Has Debug Item
+                {
+                    TabItem TabTmp = (TabItem)this.myTopTalCtrl.Items[1];
+                    TabTmp.IsEnabled = false;
+                    EnableSendSetBox(false);
+                    myTopTalCtrl.SelectedIndex = 0;
+                }
+                
+            }
+        }
+        #endregion
+
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+            string strExePath = AppDomain.CurrentDomain.BaseDirectory + "UserConfigFile\\";
+            string strFilePath = strExePath + "FTSampleConfig.pfd";
+            SaveConfigFile(strFilePath);
+        }
+
+        private void Window_Closed(object sender, EventArgs e)
+        {
+            SaveSN();
+            Settings.Default.Save();
+            System.Windows.Application.Current.Shutdown();
+            System.Environment.Exit(0);
+        }
+
+        private void SaveSN()
+        {
+            string strExePath;
+            strExePath = AppDomain.CurrentDomain.BaseDirectory + "UserConfigFile\\";
+            string strFilePath = strExePath + "FTSampleConfig.pfd";
+
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            doc.Load(strFilePath);
+
+            XmlNode root = doc.SelectSingleNode("UserConfig");
+
+            //添加子节点
+            XmlElement node = doc.CreateElement("WriteWnd");     //创建一个节点
+            XmlElement nodechild = doc.CreateElement("SN");      //创建一个子节点
+            nodechild.InnerText = Settings.Default.mySN;                      //设置节点值
+            node.AppendChild(nodechild);                                      //在node节点中添加nodechild子节点
+            root.AppendChild(node);
+            doc.Save(strFilePath);
+        }
+
+        #region Bottom btn click event
+        private void MenuOpen_Click(object sender, RoutedEventArgs e)
+        {
+            int result = 0;
+
+            OpenFileDialog openFileDialog = new OpenFileDialog ();
+            openFileDialog.InitialDirectory = Environment.CurrentDirectory + "\\UserConfigFile";
+            openFileDialog.Filter = "pfd files(*.pfd)|*.pfd";
+            openFileDialog.FilterIndex = 1;
+            openFileDialog.RestoreDirectory = true;
+
+            if (openFileDialog.ShowDialog() == true)
+            {
+                string strFileName = openFileDialog.FileName.ToString();
+                result = OpenSpecifyConfig(strFileName);
+              
+                byte byCurrChipType; 
+                byCurrChipType = m_sParamCfg.m_sMotorParamCfg.byChipType;
+                InitTabCtrl(byCurrChipType);
+                SetChipType(byCurrChipType);
+                if (byCurrChipType == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK1 || byCurrChipType == (int)ParamStructureDef.E_FTMCU_CHIP_TYPE.eFTMcu_CHIP_FUEBK2)
+                {
+                    m_ucEBike.SetParams();
+                    m_ucEBike.UpdateParamsToUI();
+                    m_ucEBike2.SetParams();
+                    m_ucEBike2.UpdateParamsToUI();
+                    m_ucEBike3.UpdateParamsToUI();
+                }
+                else
+                {
+                    m_ucSetting1.ClearUIContent();
+                    m_ucSetting2.ClearUIContent();
+                    result = OpenSpecifyConfig(strFileName);
+                    if (0 != result)
+                    {
+                        return;
+                    }
+                    cmbBox_MotorType.SelectedIndex = (int)m_sParamCfg.m_sMotorParamCfg.byMotorType;
+                    m_ucSetting1.UpdateParaToUI();
+                    m_ucSetting1.UpdateUserConfigToUI();
+                    m_ucSetting2.UpdateParaToUI();
+                    m_ucSetting2.UpdateUserConfigToUI();
+                    m_ucReadParam.UpdateParaToUI();
+                    m_ucReadParam.UpdateUserConfigToUI();
+                }
+            } 
+        }
+
+        private void MenuSave_Click(object sender, RoutedEventArgs e)
+        {
+            SaveFileDialog saveFileDialog = new SaveFileDialog();
+            saveFileDialog.Filter = "pfd files(*.pfd)|*.pfd";
+            saveFileDialog.FilterIndex = 1;
+            saveFileDialog.RestoreDirectory = true;
+
+            byte byCurrChipType = 0;
+            byCurrChipType = GetChipType();
+            if (byCurrChipType == 0 || byCurrChipType == 1 || byCurrChipType == 2)
             {
                 m_ucSetting1.ConverUIToParam();
                 m_ucSetting2.ConverUIToParam();
                 m_ucReadParam.ConverUIToParam();
             }
-            CaclulateParam(byBuf);
-
-            wCrc = crc16(byBuf, 192);
-            byBuf[254] = (byte)(wCrc & 0xFF);
-            byBuf[255] = (byte)((wCrc & 0xFF00) >> 8);
-            m_wCrc16Val = wCrc;
-            WriteBuf2Bin(true, byBuf, strBinFile);
-
-            return (iResult);
+            saveFileDialog.InitialDirectory = Environment.CurrentDirectory + "\\UserConfigFile";
+            if (saveFileDialog.ShowDialog() == true)
+            {
+                string strFileName = saveFileDialog.FileName.ToString();
+                SaveConfigFile(strFileName);
+            } 
         }
+
+        private void MenuLoadDefault_Click(object sender, RoutedEventArgs e)
+        {
+            int result = 0;
+            result = OpenSpecifyConfig(AppDomain.CurrentDomain.BaseDirectory + "UserConfigFile\\FTDefaultConfig_" + cmbBox_MotorType.SelectedItem + ".pfd");
+            InitTabCtrl(m_sParamCfg.m_sMotorParamCfg.byChipType);
+            result = LoadDefaultConfig(null);
+            SetChipType(m_sParamCfg.m_sMotorParamCfg.byChipType);
+        }
+
+        private void MenuAbout_Click(object sender, RoutedEventArgs e)
+        {
+            System.Windows.MessageBox.Show(Title + "\nAll rights reserved.@2020 Contoso Ltd.", "About");
+        }
+
+        private void MenuAdvanced_Click(object sender, RoutedEventArgs e)
+        {
+            m_isw.SetCurrentOsToBk();
+            m_isw.ShowDialog();
+            m_isw.Close();
+        }
+
+        private void btn_OpenClosePort_Click(object sender, RoutedEventArgs e)
+        {
+            if (cmbBox_ComPorts.SelectedValue == null)
+            {
+                 System.Windows.MessageBox.Show("There is no valid port!", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
+            else
+            {
+               
+
+                if (!m_bPortIsOpen)  //打开串口
+                {
+                    int result = 0;
+                    
+                    try
+                    {
+                        if (recQueueAll.Count > 0) recQueueAll.Clear();
+                        ComPort.PortName = cmbBox_ComPorts.SelectedValue.ToString();
+                        ComPort.BaudRate = Convert.ToInt32(cmbBox_BaudRate.SelectedValue);
+                        ComPort.Open();
+                        m_strCurrPort = ComPort.PortName;
+                        if (ckBox_MatchBaudRateAuto.IsChecked == true)  //自适应波特率
+                        {
+                            result = MatchBaudRate();
+                        }
+                    }
+                    catch
+                    {
+                        System.Windows.MessageBox.Show("Unable to open serial port, please make sure this serial port is not occupied.", "Error",
+                                    MessageBoxButton.OK, MessageBoxImage.Error);
+                        //刷新COM口
+                        GetPorts();
+                        return;
+                    }
+
+                    if (result == 0)
+                    {
+                        SetAfterOpen();
+                    }
+                    else
+                    {
+                        ComPort.DiscardOutBuffer();
+                        ComPort.DiscardInBuffer();
+                        m_bWaitClose = true;
+                        ComPort.Close();
+                        m_bWaitClose = false;
+
+                        SetAfterClose();
+                    }
+                }
+                else //关闭串口
+                {
+                    try
+                    {
+                        string time = string.Format("{0:yyyyMMdd}", DateTime.Now);
+                        
+                        ComPort.DiscardOutBuffer();
+                        ComPort.DiscardInBuffer();
+                        m_bWaitClose = true;
+                        while (m_bListening == true)
+                        {
+                            DispatcherHelper.DoEvents();
+                        }
+                        ComPort.Close();
+                        m_bWaitClose = false;
+                        SetAfterClose();
+                    }
+                    catch
+                    {
+                        if (ComPort.IsOpen == false)
+                        {
+                            SetComLose();
+                        }
+                        else
+                        {
+                            System.Windows.MessageBox.Show("Unable to close serial port.", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
+                    } 
+                }
+            }
+        }
+        #endregion
     }
+
 }
