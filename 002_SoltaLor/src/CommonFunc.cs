@@ -22,7 +22,7 @@ namespace RenvaZo
                                     string lpAppName,    // points to section name
                                     string lpKeyName,    // points to key name
                                     string lpDefault,    // points to default string
-                                    string lpReturnedString, // points to destination buffer
+                                    System.Text.StringBuilder lpReturnedString, // points to destination buffer
                                     int nSize,           // size of destination buffer
                                     string lpFileName    // points to initialization filename
                                 );

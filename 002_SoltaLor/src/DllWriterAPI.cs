@@ -179,11 +179,11 @@ namespace RenvaZo
 
 		[DllImport("FTechUsbDownloadDllU.dll", CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Auto, ExactSpelling = false)]
 		//TCHAR * DLL_GPL32DownloadGetParseBootScriptVerErrorMsg();
-		public static extern string DLL_GPL32DownloadGetParseBootScriptVerErrorMsg();
+		public static extern IntPtr DLL_GPL32DownloadGetParseBootScriptVerErrorMsg();
 
 		[DllImport("FTechUsbDownloadDllU.dll", CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Auto, ExactSpelling = false)]
 		//TCHAR * DLL_GPL32DownloadGetUSBToolINIVerErrorMsg();
-		public static extern string DLL_GPL32DownloadGetUSBToolINIVerErrorMsg();
+		public static extern IntPtr DLL_GPL32DownloadGetUSBToolINIVerErrorMsg();
 
 		[UnmanagedFunctionPointerAttribute(CallingConvention.Cdecl)]
 		public delegate  void PFN_GPL32DownloaderCallback(ref S_GPL32DownloaderCallbackParam psParam);

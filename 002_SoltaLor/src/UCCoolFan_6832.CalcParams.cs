@@ -571,7 +571,7 @@ namespace RenvaZo
             BuildA_MTR_PARA_6832[503] = (byte)(0x00);       //AutoDuty Update target
             BuildA_MTR_PARA_6832[504] = (byte)(0xB4);       //AutoDuty max speed
 
-            for (int i = index; i < Length; i++)
+            for (int i = index; i < index + Length; i++)
             {
                 if (i >= BuildA_MTR_PARA_6832.Length || i >= pbyTgtBuf.Length)
                 {

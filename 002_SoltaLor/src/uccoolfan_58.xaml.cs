@@ -465,7 +465,7 @@ namespace RenvaZo
 
             Buf[255] = m_csCoolFanParam.ParamValidEn;
 
-            for(int i = index; i < Length; ++i)
+            for(int i = index; i < index + Length; ++i)
             {
                 if(i >= Buf.Length || i >= pbyTgtBuf.Length)
                 {
